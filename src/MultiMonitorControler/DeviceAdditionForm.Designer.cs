@@ -1,4 +1,3 @@
-using MultiMonitorControler.Controls;
 using MultiMonitorControler.DriverInstall;
 using MultiMonitorControler.DriverUninstall;
 using MultiMonitorControler.ProcessControler;

@@ -18,6 +18,7 @@ namespace MultiMonitorControler
     /// </summary>
     class DisplayData : MonitorInfomation.MonitorInfo
     {
+        public enum conType { TYPE_NONE = 0, TYPE_MIRR = 1 }
         // メンバ変数のバックアップ
         private int _index;
         private int _inputType;

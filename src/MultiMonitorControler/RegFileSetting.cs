@@ -6,6 +6,11 @@ using System.Diagnostics;
 
 namespace MultiMonitorControler
 {
+    /// <summary>
+    /// How a .reg file is imported (setting RegFileChangeMode).
+    /// </summary>
+    enum EMethod_RegFileChangeMode { SystemDrive = 0, SystemDriveWaitUser = 1, BatchCommand = 2 }
+
     class RegFileSetting
     {
         private string filePath;

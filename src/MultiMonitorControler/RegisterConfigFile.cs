@@ -1,6 +1,5 @@
 using MultiMonitorControler.AppInformation;
 using MultiMonitorControler.RegstryAccess;
-using MultiMonitorControler.DataConverter;
 using MultiMonitorControler.FileControler;
 using MultiMonitorControler.FileInfomation;
 using System.Collections;

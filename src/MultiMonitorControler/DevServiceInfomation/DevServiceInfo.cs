@@ -5,6 +5,11 @@ namespace MultiMonitorControler.DevServiceInfomation
 {
     class DevServiceInfo
     {
+        /// <summary>
+        /// The type byte of a Parts### entry: a raw-input (mouse) part or a touch part.
+        /// </summary>
+        public enum DDA_PARTS_TYPE { DDA_PT_TOUCH = 1, DDA_PT_MOUSE = 4 }
+
         /// <summary>リストエントリがあったか</summary>
         private bool entryChk = false;
 

@@ -8,6 +8,10 @@ namespace MultiMonitorControler.DeviceInfomation
     /// </summary>
     class DeviceNodeStatus
     {
+        /// <summary>
+        /// The status-word bit of a node that is present but not started (disabled).
+        /// </summary>
+        public const int DN_NOT_STARTED = 0x00000400;
         private UInt64 ulStatus;
         private bool bUsed;
         private bool bError;

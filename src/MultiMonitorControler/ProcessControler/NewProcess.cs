@@ -31,6 +31,11 @@ namespace MultiMonitorControler.ProcessControler
         public bool getErrorFileNotFound { get { return bErrorFileNotFound; } }
         public bool getErrorOther { get { return bErrorOther; } }
 
+        public NewProcess(string FileName, string Arguments)
+            : this(FileName, Arguments, false, null, null, null)
+        {
+        }
+
         public NewProcess(string FileName, string Arguments, bool Hidden, string BatchFile, string DeleteFile, string DeleteFileOrg)
         {
             bErrorAccessDenied = false;

@@ -8,8 +8,19 @@ namespace MultiMonitorControler.RegstryAccess
     /// </summary>
     class DriverRegAccessParts : DriverRegAccess
     {
+        /// <summary>
+        /// The type byte of a Parts### entry: a touch part with a monitor, or a raw-input (mouse)
+        /// part.
+        /// </summary>
+        public enum Key_TypeEnum { MonitorEntry = 1, TouchEntry = 4 }
+
         UnmanagedControler.REG_ACCESS lra;
         string PartsKey { get; set; }
+
+        public DriverRegAccessParts(string inst) :
+            this(inst, "")
+        {
+        }
 
         public DriverRegAccessParts(string inst, string parts) :
             base (inst, parts)

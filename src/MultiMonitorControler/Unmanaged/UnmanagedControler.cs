@@ -154,6 +154,13 @@ namespace MultiMonitorControler.Unmanaged
 		public static extern int exGetMonitorNumOfXDDM();
 		[DllImport("MultiMonitorControlerDLL.dll", EntryPoint = "?GetMonitorDriverType@@YAHXZ")]
 		public static extern int exGetMonitorDriverType();
+		/// <summary>
+		/// Values of exGetMonitorDriverType.
+		/// </summary>
+		public class emMultiMonitorMethodWITHoutAPI
+		{
+			public const int emMMM_XDDM = 0;
+		}
 
 		// ここから下は文字列が入っているのでUni
 		[DllImport("MultiMonitorControlerDLL.dll", EntryPoint = "?GetMonitorInfoW@@YAXHPAUtagRECT@@PAU_DISPLAY_DEVICEW@@PAU_PHYSICAL_MONITOR@@@Z")]

@@ -9,28 +9,18 @@ using MultiMonitorControler.RegstryAccess;
 using MultiMonitorControler.DeviceInfomation;
 using MultiMonitorControler.MonitorInfomation;
 using MultiMonitorControler.DevServiceInfomation;
-using MultiMonitorControler.Calibration;
+using Calibration;
 
-namespace MultiMonitorControler.Forms
+namespace MultiMonitorControler
 {
     /// <summary>
-    /// Dialog listing mouse-type touch devices that have a monitor. It can map devices to screens
-    /// and run, confirm or reset calibration for the selected device.
+    /// Page listing mouse-type touch devices that have a monitor. It can map devices to screens
+    /// and run, confirm or reset calibration for the selected device. While a handler's operation
+    /// runs the form state is set, and every handler returns at once, so clicks arriving before
+    /// the operation ends are ignored.
     /// </summary>
-    public class MouseForm : Form
+    public class MouseSettingForm : Panels.BaseForm
     {
-
-        /// <summary>
-        /// Set while a handler's operation runs. Every handler returns at once while it is set, so
-        /// clicks arriving before the operation ends are ignored.
-        /// </summary>
-        private Boolean bFormState;
-        public Boolean getFormState { get { return this.bFormState; } }
-        private Boolean setFormState { set { this.bFormState = value; } }
-        /// <summary>
-        /// Writes Enabled only when the value changes.
-        /// </summary>
-        private Boolean setFormEnabled { set { Boolean target = value; if (this.Enabled != target) { this.Enabled = target; } } }
 
         private DeviceListCtl dlCtl;
         /// <summary>
@@ -59,10 +49,31 @@ namespace MultiMonitorControler.Forms
         private System.Windows.Forms.Button button1;
 
         // ########################################
-        public MouseForm()
+        public MouseSettingForm()
         {
             this.InitializeComponent();
-            this.CombboxUpdate();
+            base.initialization(this);
+        }
+
+        /// <summary>
+        /// Fills the device list each time the page is shown.
+        /// </summary>
+        public override bool FormShow()
+        {
+            this.setFormState = true;
+            try
+            {
+                this.CombboxUpdate();
+            }
+            catch
+            {
+                Trace.WriteLine("CATCH: MouseSettingForm::FormShow");
+            }
+            finally
+            {
+                this.setFormState = false;
+            }
+            return true;
         }
         // Forms event
 
@@ -484,7 +495,7 @@ namespace MultiMonitorControler.Forms
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MouseForm));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MouseSettingForm));
             this.button4 = new System.Windows.Forms.Button();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.button1 = new System.Windows.Forms.Button();
@@ -571,7 +582,7 @@ namespace MultiMonitorControler.Forms
             resources.ApplyResources(this.label1, "label1");
             this.label1.Name = "label1";
             // 
-            // MouseForm
+            // MouseSettingForm
             // 
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -582,7 +593,7 @@ namespace MultiMonitorControler.Forms
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
-            this.Name = "MouseForm";
+            this.Name = "MouseSettingForm";
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
             this.groupBox2.ResumeLayout(false);
