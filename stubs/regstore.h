@@ -23,7 +23,9 @@ int reg_key_create(int hive, const char *key);      /* creates missing parents t
 int reg_key_delete(int hive, const char *key);      /* deletes the key and its whole tree */
 int reg_subkey_count(int hive, const char *key);    /* -1 when the key is missing */
 int reg_subkey_name(int hive, const char *key, int index, char *out, int size);
-/* *len is the buffer size on entry and the data length on return; *type gets the REG_*_T */
+/* *len is the buffer size on entry and the data length on return; *type gets the REG_*_T.
+ * A longer value is cut to the buffer (*len = bytes copied); data NULL gives the full length.
+ * reg_value_set creates the key when it is missing. */
 int reg_value_get(int hive, const char *key, const char *name, int *type, unsigned char *data, int *len);
 int reg_value_set(int hive, const char *key, const char *name, int type, const unsigned char *data, int len);
 int reg_value_delete(int hive, const char *key, const char *name);

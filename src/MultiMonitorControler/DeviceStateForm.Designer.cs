@@ -13,6 +13,7 @@ namespace MultiMonitorControler
             this.groupBox4 = new System.Windows.Forms.GroupBox();
             this.label4 = new System.Windows.Forms.Label();
             this.MaintenanceBtn = new System.Windows.Forms.Button();
+            this.DeviceRestartBtn = new System.Windows.Forms.Button();
             this.groupBox4.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -54,6 +55,13 @@ namespace MultiMonitorControler
             this.MaintenanceBtn.UseVisualStyleBackColor = true;
             this.MaintenanceBtn.Click += new System.EventHandler(this.MaintenanceBtn_Click);
             // 
+            // DeviceRestartBtn
+            // 
+            resources.ApplyResources(this.DeviceRestartBtn, "DeviceRestartBtn");
+            this.DeviceRestartBtn.Name = "DeviceRestartBtn";
+            this.DeviceRestartBtn.UseVisualStyleBackColor = true;
+            this.DeviceRestartBtn.Click += new System.EventHandler(this.DeviceRestart_Click);
+            // 
             // DeviceStateForm
             // 
             resources.ApplyResources(this, "$this");
@@ -63,6 +71,7 @@ namespace MultiMonitorControler
             this.Controls.Add(this.label1);
             this.Controls.Add(this.DeviceListBox);
             this.Controls.Add(this.button2);
+            this.Controls.Add(this.DeviceRestartBtn);
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "DeviceStateForm";
@@ -79,5 +88,6 @@ namespace MultiMonitorControler
         private System.Windows.Forms.GroupBox groupBox4;
         private System.Windows.Forms.Label label4;
         private System.Windows.Forms.Button MaintenanceBtn;
+        private System.Windows.Forms.Button DeviceRestartBtn;
     }
 }

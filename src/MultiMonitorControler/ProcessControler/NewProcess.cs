@@ -64,7 +64,8 @@ namespace MultiMonitorControler.ProcessControler
             try
             {
                 ProcessStartInfo Psi = new ProcessStartInfo();
-                Psi.FileName = FileName;
+                // A name in quotes never starts on Mono; Windows starts it the same without them.
+                Psi.FileName = FileName.Trim('"');
                 Psi.Arguments = (Arguments != null) ? (Arguments) : ("");
                 // UseShellExecute must be false for CreateNoWindow to take effect.
                 if (Hidden == true)
