@@ -382,7 +382,7 @@ int DevMgrInstallToHwId(const char *inf, const char *hwid)
 {
     int r = 1;
     begin();
-    for (int i = 0, n = ndev; i < n && r > 0; i++)
+    for (int i = 0, n = ndev; i < n && r >= 0; i++)
         if (present(i) && has_hwid(&devs[i], hwid))
             r = install(inf, i);
     end(!r);
