@@ -12,7 +12,7 @@ if [ "$1" = test ]; then
     make -s -C stubs OUT="$root/tests/bin/Debug/net48"
     cd tests/bin/Debug/net48
     # Two monitors, as the multi-monitor jobs need.
-    xvfb-run -a -s "+xinerama -screen 0 1280x1024x24 -screen 1 1280x1024x24" mono "$root/tests/tools/xunit.console.exe" MultiMonitorControler.Tests.dll -noshadow -parallel none
+    xvfb-run -a -s "+xinerama -screen 0 1280x1024x24 -screen 1 1280x1024x24" mono xunit.console.exe MultiMonitorControler.Tests.dll -noshadow -parallel none
 else
     dotnet build src/MultiMonitorControler.csproj -nologo -v q
     make -s -C stubs

@@ -328,7 +328,8 @@ static int op_restart(int i)
     return 0;
 }
 
-/* A root-enumerated node goes with its children; hardware stays, re-enumerated without the INF. */
+/* A root-enumerated node goes with its children; hardware stays, re-enumerated without the INF
+ * (and, as a new node, no longer disabled). */
 static int op_uninstall(int i)
 {
     if (is_root(&devs[i])) {
@@ -336,7 +337,8 @@ static int op_uninstall(int i)
         return 0;
     }
     devs[i].inf[0] = 0;
-    return op_restart(i);
+    start(&devs[i]);
+    return 0;
 }
 
 /* A root-enumerated node goes with its children; hardware is removed until the next rescan. */

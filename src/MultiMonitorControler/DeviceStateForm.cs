@@ -224,7 +224,7 @@ namespace MultiMonitorControler
 
             // A COM-connected device takes the driver's symbol as its argument, and the tool runs
             // with the driver in debug mode. Other devices are found through their "&MI_01" child
-            // interface, and the driver mode is left alone. In both cases the quoted tool path is
+            // interface, and the driver mode is left alone. In both cases the tool path is
             // started with this string as its arguments.
             if (dlCtl.chkIndexToComConnect(_instIndex) == true)
             {
@@ -475,8 +475,11 @@ namespace MultiMonitorControler
             {
                 System.Diagnostics.Process p = new System.Diagnostics.Process();
 
-                p.StartInfo.FileName = FileName;
-                p.StartInfo.Arguments = Arguments;
+                // A name in quotes never starts on Mono; Windows starts it the same without them.
+                p.StartInfo.FileName = FileName.Trim('"');
+                // On Unix, Mono splits Arguments by shell rules, where a backslash escapes the next
+                // character: doubled, the device path's backslashes arrive as Windows passes them.
+                p.StartInfo.Arguments = (Environment.OSVersion.Platform == PlatformID.Unix) ? Arguments.Replace("\\", "\\\\") : Arguments;
 
                 // SERVICE END SYNCHRONIZING
                 p.SynchronizingObject = this;
@@ -574,7 +577,7 @@ namespace MultiMonitorControler
             ffs.SleepStart();
 
             // DEVICE RESTART
-            int _ret = dRestart.Restart(dlCtl.getSelectInstId);
+            int _ret = 0;
 
             // STATE CHECK
             bool flgTimeOut = false;

@@ -114,6 +114,8 @@ namespace MultiMonitorControler
 				this.monitorPanel.Location.X, 
 				this.monitorPanel.Location.Y);
 			this.Controls.Add(pnlMain);
+			// Added last, it would sit behind monitorPanel, which marks its place.
+			pnlMain.BringToFront();
 		}
 
         /// <summary>

@@ -217,9 +217,10 @@ namespace MultiMonitorControler.Forms
                 changeCancel = false;
                 if (cbTpIDSaveSelect())
                 {
-                    // Hidden rather than closed, so the caller can still read changeSelect and
-                    // changeCancel. If nothing is selected, the dialog stays up.
-                    this.Hide();
+                    // A DialogResult hides the modal form without disposing it, so the caller can
+                    // still read changeSelect and changeCancel; Hide() alone leaves the main window
+                    // disabled under Mono. If nothing is selected, the dialog stays up.
+                    this.DialogResult = DialogResult.OK;
                 }
             }
             catch
@@ -234,7 +235,7 @@ namespace MultiMonitorControler.Forms
             {
                 System.Diagnostics.Trace.WriteLine("TRACE: DisplaySettingForm::btnCancel_Click()");
                 changeCancel = true;
-                this.Hide();
+                this.DialogResult = DialogResult.Cancel;
             }
             catch
             {
