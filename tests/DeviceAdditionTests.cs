@@ -17,28 +17,6 @@ namespace MultiMonitorControler.Tests
         private const string Com = @"ACPI\PNP0501\1";
         private const string SerialNode = @"ROOT\HIDCLASS\0000";
 
-        /// <summary>
-        /// Under the test runner AppInfo's folders lie beside the runner's exe, not beside the
-        /// tests: the driver packages and the default template the build put beside the tests are
-        /// copied there, as they lie beside the program.
-        /// </summary>
-        static DeviceAdditionTests()
-        {
-            var appInfo = new AppInformation.AppInfo();
-            foreach (var dir in new[] { Tuple.Create("driver", appInfo.getDriverPath), Tuple.Create("mfd", appInfo.getMfdPath) })
-            {
-                Directory.CreateDirectory(dir.Item2);
-                foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dir.Item1)))
-                {
-                    string to = Path.Combine(dir.Item2, Path.GetFileName(file));
-                    if (file != to)
-                    {
-                        File.Copy(file, to, true);
-                    }
-                }
-            }
-        }
-
         private static DeviceAdditionForm Show()
         {
             var form = new DeviceAdditionForm(null);
@@ -101,6 +79,12 @@ namespace MultiMonitorControler.Tests
                 Assert.False(stale.CheckKey());
                 Assert.True(form.getDataState);
                 Assert.Equal(rows, Rows(form));
+
+                // A node carrying the driver's INF without its entry: the page warns of an unknown device.
+                File.WriteAllLines(Path.Combine(m.State, "devices"), m.Lines("devices").Select(l => l.StartsWith(Usb + "\t") ? l.Replace("\t0\t-\t-\t", "\t0\tTouchFilter.inf\t-\t") : l));
+                form.FormShow();
+                Assert.True(form.getDeviceListStateNG);
+                Assert.Contains(Properties.Resources.ForAnUnknownDeviceUninstallItInTheAddDeviceScreen, d.Texts.Last());
             }
         }
 
@@ -186,7 +170,7 @@ namespace MultiMonitorControler.Tests
                 Assert.True(new DriverRegAccess(Usb).CheckKey());
 
                 File.WriteAllLines(Path.Combine(m.State, "devices"), table);
-                form.FormShow();
+                Click(form, "DeviceListUpdate_Click", null);
                 Click(form, "Uninstall_Click", Usb);
                 Assert.StartsWith(Properties.Resources.UninstallHasBeenCompleted, d.Texts.Last());
                 Assert.False(new DriverRegAccess(Usb).CheckKey());
@@ -206,6 +190,7 @@ namespace MultiMonitorControler.Tests
             using (var d = new Dialogs(DialogResult.Yes))
             {
                 var form = Show();
+                string[] start = Rows(form);
                 Click(form, "Install_Click", Usb);
                 Unmanaged.UnmanagedControler.exDevMgrDeviceDisable(Usb);
                 Click(form, "DeviceListUpdate_Click", null);
@@ -214,7 +199,7 @@ namespace MultiMonitorControler.Tests
                 Click(form, "Uninstall_Click", Usb);
                 Assert.StartsWith(Properties.Resources.TheSelectedDeviceIsNotOperatingProperly, d.Texts[d.Texts.Count - 2]);
                 Assert.StartsWith(Properties.Resources.UninstallHasBeenCompleted, d.Texts.Last());
-                Assert.StartsWith("USB touch controller  [" + Usb + "]", Rows(form).Single(r => r.Contains(Usb)));
+                Assert.Equal(start.OrderBy(r => r), Rows(form).OrderBy(r => r));
             }
         }
 
@@ -233,7 +218,7 @@ namespace MultiMonitorControler.Tests
                 Assert.All(rows.Skip(1), r => Assert.Contains(" ST:0x0000000A PROB:0x00000000 CR:0x00000000 CHK:True", r));
                 Assert.Contains(@"INST:HID\VID_1234&PID_0001&COL03\6&2B3C4D5E&0&0002", rows[3]);
 
-                form.FormShow();
+                Click(form, "DeviceListUpdate_Click", null);
                 Click(form, "Uninstall_Click", Usb);
                 Assert.Equal(@" DEVICE : USB\ROOT_HUB30\4&2F1A3B4C&0&0", Rows(form)[0]);
                 Assert.Contains(Rows(form), r => r.Contains("INST:" + Usb + " ST:0x0000000A"));

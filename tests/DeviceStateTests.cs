@@ -19,29 +19,6 @@ namespace MultiMonitorControler.Tests
         private const string Col03 = @"HID\VID_1234&PID_0001&COL03\6&2B3C4D5E&0&0002";
         private const string SerialNode = @"ROOT\HIDCLASS\0000";
 
-        /// <summary>
-        /// Under the test runner AppInfo's folders lie beside the runner's exe: the driver
-        /// packages, the default template and the maintenance tool that the build put beside the
-        /// tests are copied there, as they lie beside the program.
-        /// </summary>
-        static DeviceStateTests()
-        {
-            var appInfo = new AppInformation.AppInfo();
-            foreach (var dir in new[] { Tuple.Create("driver", appInfo.getDriverPath), Tuple.Create("mfd", appInfo.getMfdPath),
-                                        Tuple.Create("TPMaintenance", appInfo.getTPMaintenanceProgramPath) })
-            {
-                Directory.CreateDirectory(dir.Item2);
-                foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dir.Item1)))
-                {
-                    string to = Path.Combine(dir.Item2, Path.GetFileName(file));
-                    if (file != to)
-                    {
-                        File.Copy(file, to, true);
-                    }
-                }
-            }
-        }
-
         private static void Click(Form form, string handler)
         {
             form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });

@@ -577,7 +577,7 @@ namespace MultiMonitorControler
             ffs.SleepStart();
 
             // DEVICE RESTART
-            int _ret = 0;
+            int _ret = dRestart.Restart(dlCtl.getSelectInstId);
 
             // STATE CHECK
             bool flgTimeOut = false;

@@ -106,11 +106,13 @@ namespace MultiMonitorControler.ProcessControler
             Process currentProcess = Process.GetCurrentProcess();
             
             // 同じ名前のプロセスデータ(Processクラスの配列)を格納する
-            Process[] processes = Process.GetProcessesByName(currentProcess.ProcessName);
+            // The name comes from the main module: under Mono only this process reports its
+            // program's name, and the other instances go by the name of the mono-sgen host.
+            Process[] processes = Process.GetProcessesByName(System.IO.Path.GetFileNameWithoutExtension(currentProcess.MainModule.FileName));
 
             // Instances are matched by executable file name as well as process name, compared
             // case-insensitively.
-            FileControler.FileIO fIo = new FileControler.FileIO(currentProcess.MainModule.FileName);
+            FileControler.FileIO fIo = new FileControler.FileIO(ProgramFile(currentProcess));
 
             foreach (Process process in processes)
             {
@@ -118,7 +120,7 @@ namespace MultiMonitorControler.ProcessControler
                 if (process.Id != currentProcess.Id)
                 {
                     // MainModule can throw for a process this one cannot open.
-                    FileControler.FileIO fIo2 = new FileControler.FileIO(process.MainModule.FileName);
+                    FileControler.FileIO fIo2 = new FileControler.FileIO(ProgramFile(process));
                     if (Misc.CompareStringToUpper(fIo.getName, fIo2.getName))
                     {
                         // 見つかった
@@ -128,6 +130,33 @@ namespace MultiMonitorControler.ProcessControler
             }
             // 見つからなかった
             return null;
+        }
+
+        /// <summary>
+        /// The program file a process runs: its main module, or under Mono, where every program's
+        /// main module is the mono-sgen host, the first .exe on its command line ("" when the
+        /// process has gone).
+        /// </summary>
+        private static string ProgramFile(Process process)
+        {
+            if (null == Type.GetType("Mono.Runtime"))
+            {
+                return process.MainModule.FileName;
+            }
+            try
+            {
+                foreach (string arg in System.IO.File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0'))
+                {
+                    if (arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
+                    {
+                        return arg;
+                    }
+                }
+            }
+            catch
+            {
+            }
+            return "";
         }
     }
 }
