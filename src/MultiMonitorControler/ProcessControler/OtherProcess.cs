@@ -134,8 +134,8 @@ namespace MultiMonitorControler.ProcessControler
 
         /// <summary>
         /// The program file a process runs: its main module, or under Mono, where every program's
-        /// main module is the mono-sgen host, the first .exe on its command line ("" when the
-        /// process has gone).
+        /// main module is the mono-sgen host, the first .exe on its command line. A Mono process
+        /// on another X display, which is another desktop session, or one that has gone gives "".
         /// </summary>
         private static string ProgramFile(Process process)
         {
@@ -145,11 +145,15 @@ namespace MultiMonitorControler.ProcessControler
             }
             try
             {
-                foreach (string arg in System.IO.File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0'))
+                string proc = "/proc/" + process.Id + "/";
+                if (0 <= Array.IndexOf(System.IO.File.ReadAllText(proc + "environ").Split('\0'), "DISPLAY=" + Environment.GetEnvironmentVariable("DISPLAY")))
                 {
-                    if (arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
+                    foreach (string arg in System.IO.File.ReadAllText(proc + "cmdline").Split('\0'))
                     {
-                        return arg;
+                        if (arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
+                        {
+                            return arg;
+                        }
                     }
                 }
             }
