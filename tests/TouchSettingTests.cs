@@ -103,7 +103,7 @@ namespace MultiMonitorControler.Tests
                 var page = Show();
                 // Touches 18 and 15 px off are kept, 5 px and 4,4 px off are taken as the marks.
                 int[] offsets = { 18, 0, 0, -15, 5, 0, -4, -4 };
-                using (var user = new PanelInput.User(p => PanelInput.TouchMarks(p, offsets), p => PanelInput.Key(p, 13)))
+                using (var user = new PanelInput.User(p => PanelInput.Marks(p, offsets, false), p => PanelInput.Key(p, 13)))
                 {
                     PanelInput.Click(page, "CalibrationExecuteBtn_Click");
                     Assert.Equal(2, user.Panels.Count);
@@ -127,7 +127,7 @@ namespace MultiMonitorControler.Tests
                 var page = Show();
                 var reg = new DriverRegAccessParts(Usb);
                 int[] first = { 20, 0, 0, 0, 0, 0, 0, 0 }, second = { 0, 0, 0, 0, 0, 0, 0, 20 };
-                using (new PanelInput.User(p => PanelInput.TouchMarks(p, first), p => PanelInput.Key(p, 32), p => PanelInput.TouchMarks(p, second), p => PanelInput.Key(p, 13)))
+                using (new PanelInput.User(p => PanelInput.Marks(p, first, false), p => PanelInput.Key(p, 32), p => PanelInput.Marks(p, second, false), p => PanelInput.Key(p, 13)))
                 {
                     PanelInput.Click(page, "CalibrationExecuteBtn_Click");
                 }
@@ -136,7 +136,7 @@ namespace MultiMonitorControler.Tests
 
                 // Esc on the confirm screen, or while touching the marks, puts everything back.
                 System.IO.File.Delete(Path.Combine(m.State, "packets.log"));
-                using (new PanelInput.User(p => PanelInput.TouchMarks(p, first), p => PanelInput.Key(p, 27)))
+                using (new PanelInput.User(p => PanelInput.Marks(p, first, false), p => PanelInput.Key(p, 27)))
                 {
                     PanelInput.Click(page, "CalibrationExecuteBtn_Click");
                 }
@@ -202,17 +202,21 @@ namespace MultiMonitorControler.Tests
             .First(mi => mi.Name == "SendMessage" && mi.GetParameters().Length == 4 && mi.GetParameters()[0].ParameterType == typeof(IntPtr) && mi.GetParameters()[1].ParameterType.IsEnum);
 
         /// <summary>
-        /// Installs the driver on the seed's USB controller as a user does on the Device addition page.
+        /// Installs the driver on the seed's USB controller (or the given ones) as a user does on
+        /// the Device addition page.
         /// </summary>
-        public static void Install()
+        public static void Install(params string[] controllers)
         {
             var page = new DeviceAdditionForm(null);
             page.FormShow();
             ListBox list = Get<ListBox>(page, "DeviceListBox");
-            list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(o => o.ToString().Contains(@"[USB\VID_1234&PID_0001\"));
-            using (new Dialogs(DialogResult.Yes))
+            foreach (string inst in (0 < controllers.Length) ? controllers : new[] { @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1" })
             {
-                Click(page, "Install_Click");
+                list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(o => o.ToString().Contains("[" + inst + "]"));
+                using (new Dialogs(DialogResult.Yes))
+                {
+                    Click(page, "Install_Click");
+                }
             }
         }
 
@@ -275,7 +279,7 @@ namespace MultiMonitorControler.Tests
         /// </summary>
         public static void Press(Form panel, int px, int py)
         {
-            int x = (int)(px * 32767.0 / panel.Width), y = (int)(py * 32767.0 / panel.Height);
+            int x = (int)(px * 32767.0 / panel.ClientSize.Width), y = (int)(py * 32767.0 / panel.ClientSize.Height);
             for (int i = 0; i < 10; i++)
             {
                 Touch(panel, 1, x, y);
@@ -284,23 +288,60 @@ namespace MultiMonitorControler.Tests
         }
 
         /// <summary>
-        /// Touches the four marks (centres 62 px in from the corners) in order, each moved by the
-        /// pixel offsets dx, dy taken in pairs.
+        /// One absolute move of the seed's touch panel (or the named one) working as a mouse, with
+        /// the button flags (1 left down, 2 left up), at a pixel of the desktop.
         /// </summary>
-        public static void TouchMarks(Form panel, int[] offsets)
+        public static void Mouse(Form panel, int buttons, int px, int py, string device = MouseName)
         {
-            int w = panel.Width, h = panel.Height;
+            System.Drawing.Rectangle desktop = SystemInformation.VirtualScreen;
+            Input(panel, 0, device, d =>
+            {
+                Marshal.WriteInt16(d, 0, 1);
+                Marshal.WriteInt16(d, 4, (short)buttons);
+                Marshal.WriteInt32(d, 12, (int)((px - desktop.X) * 65535.0 / desktop.Width));
+                Marshal.WriteInt32(d, 16, (int)((py - desktop.Y) * 65535.0 / desktop.Height));
+            });
+        }
+
+        /// <summary>
+        /// The panel pressed at a pixel as a mouse: button down, ten moves, button up.
+        /// </summary>
+        public static void MousePress(Form panel, int px, int py)
+        {
+            Mouse(panel, 1, px, py);
+            for (int i = 0; i < 10; i++)
+            {
+                Mouse(panel, 0, px, py);
+            }
+            Mouse(panel, 2, px, py);
+        }
+
+        /// <summary>
+        /// Presses the four marks (centres 62 px in from the corners) in order, each moved by the
+        /// pixel offsets dx, dy taken in pairs, by touch or as a mouse.
+        /// </summary>
+        public static void Marks(Form panel, int[] offsets, bool mouse)
+        {
+            int w = panel.ClientSize.Width, h = panel.ClientSize.Height;
             int[] centres = { 62, 62, w - 62, 62, 62, h - 62, w - 62, h - 62 };
             for (int i = 0; i < 8; i += 2)
             {
-                Press(panel, centres[i] + offsets[i], centres[i + 1] + offsets[i + 1]);
+                int x = panel.Left + centres[i] + offsets[i], y = panel.Top + centres[i + 1] + offsets[i + 1];
+                if (mouse)
+                {
+                    MousePress(panel, x, y);
+                }
+                else
+                {
+                    Press(panel, x - panel.Left, y - panel.Top);
+                }
             }
         }
 
         /// <summary>
         /// Plays the user on the calibration screens while a job runs: each step runs once a
         /// calibration panel is shown and waits for input. After the last step, or 20 s, a panel
-        /// still waiting gets Esc and Enter, so that no test hangs.
+        /// still waiting gets Esc and Enter, and message boxes get OK, so that no test hangs.
         /// </summary>
         public sealed class User : IDisposable
         {
@@ -308,6 +349,7 @@ namespace MultiMonitorControler.Tests
             private readonly Timer timer = new Timer { Interval = 50 };
             private readonly DateTime deadline = DateTime.Now.AddSeconds(20);
             public readonly List<CalibrationPanelForm> Panels = new List<CalibrationPanelForm>();
+            public readonly Dialogs Boxes = new Dialogs(DialogResult.OK);
 
             public User(params Action<CalibrationPanelForm>[] steps)
             {
@@ -338,6 +380,7 @@ namespace MultiMonitorControler.Tests
             public void Dispose()
             {
                 timer.Dispose();
+                Boxes.Dispose();
             }
         }
     }

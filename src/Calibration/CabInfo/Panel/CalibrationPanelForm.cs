@@ -447,7 +447,7 @@ namespace Calibration.CabInfo.Panel
             DesktopLocation = new System.Drawing.Point(FormX, FormY);
             // pictureBox1 is sized to cover the whole form, so the paint handlers can draw across
             // the full panel.
-            this.Size = new System.Drawing.Size(FormW, FormH);
+            this.ClientSize = new System.Drawing.Size(FormW, FormH);
             this.pictureBox1.Location = new System.Drawing.Point(0, 0);
             this.pictureBox1.Size = new System.Drawing.Size(FormW, FormH);
             this.CabInputLabel.Visible = false;
