@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using MultiMonitorControler.Panels;
 using MultiMonitorControler.Properties;
-using MultiMonitorControler.Unmanaged;
 using Xunit;
 
 namespace MultiMonitorControler.Tests

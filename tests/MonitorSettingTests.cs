@@ -23,15 +23,6 @@ namespace MultiMonitorControler.Tests
         private const string Comm1 = @"\\?\HID#VID_1234&PID_0001&COL02#6&2B3C4D5E&0&0001#{4d1e55b2-f16f-11cf-88cb-001111000030}";
         private const string Comm2 = @"\\?\HID#VID_1234&PID_0002&COL02#6&4D5E6F70&0&0001#{4d1e55b2-f16f-11cf-88cb-001111000030}";
 
-        /// <summary>
-        /// The driver packages and the template beside the runner, as the Device addition tests
-        /// place them.
-        /// </summary>
-        static MonitorSettingTests()
-        {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DeviceAdditionTests).TypeHandle);
-        }
-
         private static T Get<T>(object form, string field)
         {
             return (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);

@@ -107,7 +107,7 @@ namespace MultiMonitorControler.Tests
             {
                 PanelInput.Install();
                 var page = Show();
-                int[] offsets = { 18, 0, 0, -15, 5, 0, -4, -4 };
+                int[] offsets = { 18, 0, 18, 0, 5, 0, -4, -4 };
                 using (new PanelInput.User(p => PanelInput.Marks(p, offsets, true), p => PanelInput.Key(p, 13)))
                 {
                     PanelInput.Click(page, "button2_Click");
@@ -115,14 +115,14 @@ namespace MultiMonitorControler.Tests
                 var reg = new DriverRegAccessParts(Usb);
                 Assert.Equal(1, reg.AdjustmentEntry);
                 Assert.Equal(new ushort[] { 1587, 1983, 31179, 1983, 1587, 30783, 31179, 30783 }, reg.IdealEntry);
-                Assert.Equal(new ushort[] { 2047, 1983, 31179, 1503, 1587, 30783, 31179, 30783 }, reg.CorrectionEntry);
+                Assert.Equal(new ushort[] { 2047, 1983, 31640, 1983, 1587, 30783, 31179, 30783 }, reg.CorrectionEntry);
 
                 using (var user = new PanelInput.User(p => PanelInput.Key(p, 13)))
                 {
                     PanelInput.Click(page, "button1_Click");
                     Assert.Single(user.Panels);
                 }
-                using (var d = new Dialogs(DialogResult.Yes))
+                using (new Dialogs(DialogResult.Yes))
                 {
                     PanelInput.Click(page, "button3_Click");
                 }

@@ -107,7 +107,8 @@ namespace MultiMonitorControler.Tests
                 {
                     PanelInput.Click(page, "CalibrationExecuteBtn_Click");
                     Assert.Equal(2, user.Panels.Count);
-                    Assert.Equal("Display 0", MultiMonitorControler.Misc.ScreenClassCutDeviceName(Screen.FromControl(user.Panels[0]).DeviceName));
+                    Assert.Equal(Screen.AllScreens[0].Bounds.Size, user.Panels[0].ClientSize);
+                    Assert.Empty(user.Boxes.Texts);
                 }
                 var reg = new DriverRegAccessParts(Usb);
                 Assert.Equal(1, reg.AdjustmentEntry);
@@ -135,7 +136,7 @@ namespace MultiMonitorControler.Tests
                 Assert.Equal(new ushort[] { 1587, 1983, 31179, 1983, 1587, 30783, 31179, 31423 }, stored);
 
                 // Esc on the confirm screen, or while touching the marks, puts everything back.
-                System.IO.File.Delete(Path.Combine(m.State, "packets.log"));
+                File.Delete(Path.Combine(m.State, "packets.log"));
                 using (new PanelInput.User(p => PanelInput.Marks(p, first, false), p => PanelInput.Key(p, 27)))
                 {
                     PanelInput.Click(page, "CalibrationExecuteBtn_Click");
@@ -173,10 +174,15 @@ namespace MultiMonitorControler.Tests
 
                 reg.AdjustmentEntry = 1;
                 page.FormShow();
-                using (var d = new Dialogs(DialogResult.Yes))
+                using (var d = new Dialogs(DialogResult.No))
                 {
                     PanelInput.Click(page, "CalibrationResetBtn_Click");
                     Assert.Equal(Properties.Resources.CalibrationResetQuery, d.Texts.Single());
+                }
+                Assert.Equal(correction, reg.CorrectionEntry);
+                using (new Dialogs(DialogResult.Yes))
+                {
+                    PanelInput.Click(page, "CalibrationResetBtn_Click");
                 }
                 Assert.Equal(0, reg.AdjustmentEntry);
                 Assert.Null(reg.CorrectionEntry);
@@ -326,14 +332,14 @@ namespace MultiMonitorControler.Tests
             int[] centres = { 62, 62, w - 62, 62, 62, h - 62, w - 62, h - 62 };
             for (int i = 0; i < 8; i += 2)
             {
-                int x = panel.Left + centres[i] + offsets[i], y = panel.Top + centres[i + 1] + offsets[i + 1];
+                int x = centres[i] + offsets[i], y = centres[i + 1] + offsets[i + 1];
                 if (mouse)
                 {
-                    MousePress(panel, x, y);
+                    MousePress(panel, panel.Left + x, panel.Top + y);
                 }
                 else
                 {
-                    Press(panel, x - panel.Left, y - panel.Top);
+                    Press(panel, x, y);
                 }
             }
         }

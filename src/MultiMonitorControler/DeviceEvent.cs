@@ -86,7 +86,6 @@ namespace MultiMonitorControler
 
         public string DeviceName(ref Message m)
         {
-            DEV_BROADCAST_DEVICEINTERFACE_a DevBroadcastDeviceInterface = new DEV_BROADCAST_DEVICEINTERFACE_a();
             DEV_BROADCAST_HDR DevBroadcastHeader = new DEV_BROADCAST_HDR();
 
             // 受け取った Message の LParam を DEV_BROADCAST_HDR にキャストする
@@ -103,13 +102,9 @@ namespace MultiMonitorControler
             int stringSize = System.Convert.ToInt32((DevBroadcastHeader.dbch_size - 32) / 2);
             // The name length comes from the header size. A dbch_size of 40 gives (40 - 32) / 2 =
             // 4 characters.
-            Array.Resize(ref DevBroadcastDeviceInterface.dbcc_name, stringSize);
-
-            // 受け取った Message の LParam を DEV_BROADCAST_DEVICEINTERFACE にキャストする
-            Marshal.PtrToStructure(m.LParam, DevBroadcastDeviceInterface);
-
             // デバイス名を取得する
-            string deviceNameString = new string(DevBroadcastDeviceInterface.dbcc_name, 0, stringSize);
+            // The UTF-16 name is read at dbcc_name's offset: Mono marshals a char array as 1-byte chars.
+            string deviceNameString = Marshal.PtrToStringUni(m.LParam + (int)Marshal.OffsetOf(typeof(DEV_BROADCAST_DEVICEINTERFACE_a), "dbcc_name"), stringSize);
 
             return deviceNameString;
         }
