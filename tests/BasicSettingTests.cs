@@ -130,7 +130,7 @@ namespace MultiMonitorControler.Tests
         public void MirrorWritesTheRegistryAndSendsTheReversePacket()
         {
             using (var m = new TestMachine())
-            using (var d = new Dialogs(DialogResult.OK))
+            using (var d = new Dialogs(DialogResult.Yes))
             {
                 Install(d, Usb);
                 var form = Show();
@@ -160,7 +160,7 @@ namespace MultiMonitorControler.Tests
         public void RotationWritesTheRegistryAndSendsTheRotationPacket()
         {
             using (var m = new TestMachine())
-            using (var d = new Dialogs(DialogResult.OK))
+            using (var d = new Dialogs(DialogResult.Yes))
             {
                 Install(d, Usb);
                 var form = Show();
@@ -189,7 +189,7 @@ namespace MultiMonitorControler.Tests
             try
             {
                 using (var m = new TestMachine())
-                using (var d = new Dialogs(DialogResult.OK))
+                using (var d = new Dialogs(DialogResult.Yes))
                 {
                     Install(d, Usb);
                     var form = Show();
@@ -236,7 +236,7 @@ namespace MultiMonitorControler.Tests
         public void FileButtonShowsWhenOnAndOpensTheMfdFolder()
         {
             using (var m = new TestMachine())
-            using (var d = new Dialogs(DialogResult.OK))
+            using (var d = new Dialogs(DialogResult.Yes))
             {
                 Assert.False(Control<Button>(Show(), "ExplorerBtn").Visible);
                 Settings.Default["BasicSettingFileOff"] = 0;
