@@ -1,13 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using MultiMonitorControler.AppInformation;
 using MultiMonitorControler.Properties;
 using MultiMonitorControler.RegstryAccess;
 using MultiMonitorControler.Unmanaged;
 using Xunit;
+using static MultiMonitorControler.Tests.Pages;
 
 namespace MultiMonitorControler.Tests
 {
@@ -22,18 +22,12 @@ namespace MultiMonitorControler.Tests
         private const string Panel = @"\\?\HID#VID_1234&PID_0001&COL02#6&2B3C4D5E&0&0001#{4d1e55b2-f16f-11cf-88cb-001111000030}";
 
         /// <summary>
-        /// Installs the driver on each device through the Device addition page, as a user would.
+        /// Installs the driver on each device through the Device addition page, as a user would, and
+        /// forgets the boxes that it showed.
         /// </summary>
         private static void Install(Dialogs d, params string[] insts)
         {
-            var add = new DeviceAdditionForm(null);
-            add.FormShow();
-            var list = (ListBox)Field(add, "DeviceListBox");
-            foreach (string inst in insts)
-            {
-                list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(o => o.ToString().Contains("[" + inst + "]"));
-                Call(add, "Install_Click");
-            }
+            Pages.Install(insts);
             d.Texts.Clear();
         }
 
@@ -43,27 +37,8 @@ namespace MultiMonitorControler.Tests
         private static BasicSettingForm Show()
         {
             var form = new BasicSettingForm(null);
-            var main = new Form();
-            main.Controls.Add(form);
-            main.Show();
-            form.Visible = true;
-            form.FormShow();
+            ShowIn(new Form(), form);
             return form;
-        }
-
-        private static object Field(object form, string name)
-        {
-            return form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
-        private static void Call(object form, string handler)
-        {
-            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
-        }
-
-        private static T Control<T>(BasicSettingForm form, string name)
-        {
-            return (T)Field(form, name);
         }
 
         /// <summary>
@@ -91,7 +66,7 @@ namespace MultiMonitorControler.Tests
             using (var d = new Dialogs(DialogResult.Yes))
             {
                 var form = Show();
-                var devices = Control<ComboBox>(form, "comboBox1");
+                var devices = Get<ComboBox>(form, "comboBox1");
                 Assert.False(devices.Enabled);
                 Assert.Equal(Resources.ThereIsNoAppropriateDriver, devices.Items.Cast<string>().Single());
 
@@ -103,22 +78,22 @@ namespace MultiMonitorControler.Tests
                 form.FormShow();
                 Assert.True(devices.Enabled);
                 Assert.Equal(2, devices.Items.Count);
-                var files = Control<ComboBox>(form, "ConfigComboBox");
+                var files = Get<ComboBox>(form, "ConfigComboBox");
                 Action<string> choose = inst =>
                 {
                     devices.SelectedIndex = devices.Items.Cast<string>().ToList().FindIndex(s => s.Contains("[" + inst + "]"));
-                    Call(form, "comboBox1_SelectionChangeCommitted");
+                    Click(form, "comboBox1_SelectionChangeCommitted");
                 };
 
                 choose(Usb);
-                Assert.False(Control<CheckBox>(form, "checkBox2").Checked);
-                Assert.True(Control<RadioButton>(form, "radioButton1").Checked);
+                Assert.False(Get<CheckBox>(form, "checkBox2").Checked);
+                Assert.True(Get<RadioButton>(form, "radioButton1").Checked);
                 Assert.Equal("Touch.mfd", files.SelectedItem);
 
                 choose(Serial);
-                Assert.False(Control<CheckBox>(form, "checkBox1").Checked);
-                Assert.True(Control<CheckBox>(form, "checkBox2").Checked);
-                Assert.True(Control<RadioButton>(form, "radioButton3").Checked);
+                Assert.False(Get<CheckBox>(form, "checkBox1").Checked);
+                Assert.True(Get<CheckBox>(form, "checkBox2").Checked);
+                Assert.True(Get<RadioButton>(form, "radioButton3").Checked);
                 // A registered file missing from the folder still shows, first and selected.
                 Assert.Equal(new[] { "Gone.mfd", "Touch.mfd" }, files.Items.Cast<string>());
                 Assert.Equal(0, files.SelectedIndex);
@@ -135,13 +110,13 @@ namespace MultiMonitorControler.Tests
                 Install(d, Usb);
                 var form = Show();
                 var reg = new DriverRegAccessParts(Usb);
-                Control<CheckBox>(form, "checkBox1").Checked = true;
+                Get<CheckBox>(form, "checkBox1").Checked = true;
                 Assert.Equal(1, reg.InvertedXEntry);
                 Assert.Equal("02FC02090100", LastPacket(m));
-                Control<CheckBox>(form, "checkBox2").Checked = true;
+                Get<CheckBox>(form, "checkBox2").Checked = true;
                 Assert.Equal(1, reg.InvertedYEntry);
                 Assert.Equal("02FC02090300", LastPacket(m));
-                Control<CheckBox>(form, "checkBox1").Checked = false;
+                Get<CheckBox>(form, "checkBox1").Checked = false;
                 Assert.Equal(0, reg.InvertedXEntry);
                 Assert.Equal("02FC02090200", LastPacket(m));
                 Assert.Empty(d.Texts);
@@ -149,7 +124,7 @@ namespace MultiMonitorControler.Tests
                 // The panel cannot be reached: the value is still saved, and the user is told.
                 Unreachable(m);
                 int sent = m.Lines("packets.log").Length;
-                Control<CheckBox>(form, "checkBox1").Checked = true;
+                Get<CheckBox>(form, "checkBox1").Checked = true;
                 Assert.Equal(1, reg.InvertedXEntry);
                 Assert.Equal(sent, m.Lines("packets.log").Length);
                 Assert.Equal(Resources.SettingSaveFaild, d.Texts.Single());
@@ -165,10 +140,10 @@ namespace MultiMonitorControler.Tests
                 Install(d, Usb);
                 var form = Show();
                 var reg = new DriverRegAccessParts(Usb);
-                Control<RadioButton>(form, "radioButton2").Checked = true;
+                Get<RadioButton>(form, "radioButton2").Checked = true;
                 Assert.Equal(90, reg.RotationEntry);
                 Assert.Equal("02FC030A5A00", LastPacket(m));
-                Control<RadioButton>(form, "radioButton4").Checked = true;
+                Get<RadioButton>(form, "radioButton4").Checked = true;
                 Assert.Equal(270, reg.RotationEntry);
                 Assert.Equal("02FC030A0E01", LastPacket(m));
                 Assert.Empty(d.Texts);
@@ -193,14 +168,14 @@ namespace MultiMonitorControler.Tests
                 {
                     Install(d, Usb);
                     var form = Show();
-                    var files = Control<ComboBox>(form, "ConfigComboBox");
+                    var files = Get<ComboBox>(form, "ConfigComboBox");
                     var reg = new DriverRegAccessParts(Usb);
                     UnmanagedControler.REG_ACCESS gain = reg.RA;
                     gain.entry = "Gain";
                     gain.exByte = 4;
 
                     files.SelectedItem = "Second.mfd";
-                    Call(form, "RegisterButton_Click");
+                    Click(form, "RegisterButton_Click");
                     Assert.Equal("Second.mfd", reg.RegFileEntry);
                     Assert.Equal(1, reg.MoniIDEntry);
                     Assert.Equal("", reg.PortEntry);
@@ -212,7 +187,7 @@ namespace MultiMonitorControler.Tests
                     Assert.Equal("Second.mfd", files.SelectedItem);
 
                     files.SelectedItem = "Touch.mfd";
-                    Call(form, "RegisterButton_Click");
+                    Click(form, "RegisterButton_Click");
                     Assert.Equal("Touch.mfd", reg.RegFileEntry);
                     Assert.Equal(4, reg.FindPartsType(new[] { 4 }));
                     UnmanagedControler.exGetRegEntryVal(ref gain);
@@ -221,7 +196,7 @@ namespace MultiMonitorControler.Tests
 
                     Unreachable(m);
                     int sent = m.Lines("packets.log").Length;
-                    Call(form, "RegisterButton_Click");
+                    Click(form, "RegisterButton_Click");
                     Assert.Equal(sent, m.Lines("packets.log").Length);
                     Assert.Equal(Resources.SettingSaveFaild, d.Texts.Last());
                 }
@@ -238,14 +213,14 @@ namespace MultiMonitorControler.Tests
             using (var m = new TestMachine())
             using (var d = new Dialogs(DialogResult.Yes))
             {
-                Assert.False(Control<Button>(Show(), "ExplorerBtn").Visible);
+                Assert.False(Get<Button>(Show(), "ExplorerBtn").Visible);
                 Settings.Default["BasicSettingFileOff"] = 0;
                 try
                 {
                     var form = Show();
-                    Assert.True(Control<Button>(form, "ExplorerBtn").Visible);
-                    Assert.Equal(new AppInfo().getMfdPath, Field(form, "filePath"));
-                    Call(form, "ExplorerBtn_Click");
+                    Assert.True(Get<Button>(form, "ExplorerBtn").Visible);
+                    Assert.Equal(new AppInfo().getMfdPath, Get<string>(form, "filePath"));
+                    Click(form, "ExplorerBtn_Click");
                     // Mono 6.8 starts no handler for a folder: the page then says it cannot open it.
                     Assert.All(d.Texts, t => Assert.Equal("[] " + Resources.DoesNotExist, t));
                 }

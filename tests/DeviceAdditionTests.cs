@@ -1,10 +1,9 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using MultiMonitorControler.RegstryAccess;
 using Xunit;
+using static MultiMonitorControler.Tests.Pages;
 
 namespace MultiMonitorControler.Tests
 {
@@ -24,14 +23,9 @@ namespace MultiMonitorControler.Tests
             return form;
         }
 
-        private static ListBox List(DeviceAdditionForm form)
-        {
-            return (ListBox)typeof(DeviceAdditionForm).GetField("DeviceListBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
         private static string[] Rows(DeviceAdditionForm form)
         {
-            return List(form).Items.Cast<object>().Select(o => o.ToString()).ToArray();
+            return Get<ListBox>(form, "DeviceListBox").Items.Cast<object>().Select(o => o.ToString()).ToArray();
         }
 
         /// <summary>
@@ -39,9 +33,8 @@ namespace MultiMonitorControler.Tests
         /// </summary>
         private static void Click(DeviceAdditionForm form, string handler, string inst)
         {
-            ListBox list = List(form);
-            list.SelectedIndex = inst == null ? -1 : Array.FindIndex(Rows(form), r => r.Contains("[" + inst + "]"));
-            typeof(DeviceAdditionForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            Select(form, inst);
+            Pages.Click(form, handler);
         }
 
         /// <summary>

@@ -1,10 +1,9 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using MultiMonitorControler.Unmanaged;
 using Xunit;
+using static MultiMonitorControler.Tests.Pages;
 
 namespace MultiMonitorControler.Tests
 {
@@ -19,33 +18,6 @@ namespace MultiMonitorControler.Tests
         private const string Col03 = @"HID\VID_1234&PID_0001&COL03\6&2B3C4D5E&0&0002";
         private const string SerialNode = @"ROOT\HIDCLASS\0000";
 
-        private static void Click(Form form, string handler)
-        {
-            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
-        }
-
-        private static ListBox List(Form form)
-        {
-            return (ListBox)form.GetType().GetField("DeviceListBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
-        private static void Select(Form form, string inst)
-        {
-            ListBox list = List(form);
-            list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(o => o.ToString().Contains("[" + inst + "]"));
-        }
-
-        /// <summary>
-        /// Installs the driver on inst as a user does on the Device addition page.
-        /// </summary>
-        private static void Install(string inst)
-        {
-            var form = new DeviceAdditionForm(null);
-            form.FormShow();
-            Select(form, inst);
-            Click(form, "Install_Click");
-        }
-
         private static DeviceStateForm ShowState()
         {
             var form = new DeviceStateForm();
@@ -56,7 +28,7 @@ namespace MultiMonitorControler.Tests
 
         private static string Row(Form form, string inst)
         {
-            return List(form).Items.Cast<object>().Select(o => o.ToString()).Single(r => r.Contains("[" + inst + "]"));
+            return Get<ListBox>(form, "DeviceListBox").Items.Cast<object>().Select(o => o.ToString()).Single(r => r.Contains("[" + inst + "]"));
         }
 
         /// <summary>

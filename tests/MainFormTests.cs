@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using MultiMonitorControler.Panels;
 using MultiMonitorControler.Properties;
 using Xunit;
+using static MultiMonitorControler.Tests.Pages;
 
 namespace MultiMonitorControler.Tests
 {
@@ -19,16 +20,6 @@ namespace MultiMonitorControler.Tests
     {
         private const string Touch = @"HID\VID_1234&PID_0001&COL01\6&2B3C4D5E&0&0000";
         private const string Node = @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1";
-
-        private static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
-        private static object Call(object o, string name, params object[] args)
-        {
-            return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
-        }
 
         /// <summary>
         /// Opens the main window as the program does; its Load runs the start-up checks.
@@ -42,12 +33,12 @@ namespace MultiMonitorControler.Tests
 
         private static void Click(MainForm form, string button)
         {
-            Call(form, "Button_Click", Field<Button>(form, button), EventArgs.Empty);
+            Call(form, "Button_Click", Get<Button>(form, button), EventArgs.Empty);
         }
 
         private static BaseForm Page(MainForm form, int i)
         {
-            return Field<PanelControler>(form, "pControler").panel(i);
+            return Get<PanelControler>(form, "pControler").panel(i);
         }
 
         [Theory]
@@ -65,7 +56,7 @@ namespace MultiMonitorControler.Tests
                 MainForm form = Open();
 
                 Assert.True(Page(form, 0).Visible);
-                Assert.Equal(SystemColors.ActiveCaption, Field<Button>(form, "DeviceAdditionBtn").BackColor);
+                Assert.Equal(SystemColors.ActiveCaption, Get<Button>(form, "DeviceAdditionBtn").BackColor);
                 if (duplicate)
                 {
                     Assert.Equal(2, d.Texts.Count);
@@ -93,21 +84,21 @@ namespace MultiMonitorControler.Tests
                 using (var d = new Dialogs(DialogResult.Yes))
                 {
                     MainForm form = Open();
-                    Point monitorPlace = Field<Button>(form, "MonitorSettingBtn").Location;
+                    Point monitorPlace = Get<Button>(form, "MonitorSettingBtn").Location;
                     Click(form, "BasicSettingBtn");
 
                     Assert.False(Page(form, 0).Visible);
                     Assert.True(Page(form, 1).Visible);
-                    Assert.Equal(SystemColors.ActiveCaption, Field<Button>(form, "BasicSettingBtn").BackColor);
-                    Assert.Equal(SystemColors.Control, Field<Button>(form, "DeviceAdditionBtn").BackColor);
-                    Assert.False(Field<Button>(form, "MonitorSettingBtn").Visible);
-                    Assert.Equal(monitorPlace, Field<Button>(form, "DeviceStateBtn").Location);
+                    Assert.Equal(SystemColors.ActiveCaption, Get<Button>(form, "BasicSettingBtn").BackColor);
+                    Assert.Equal(SystemColors.Control, Get<Button>(form, "DeviceAdditionBtn").BackColor);
+                    Assert.False(Get<Button>(form, "MonitorSettingBtn").Visible);
+                    Assert.Equal(monitorPlace, Get<Button>(form, "DeviceStateBtn").Location);
 
                     Page(form, 1).setFormState = true;
                     Click(form, "DeviceStateBtn");
                     Assert.True(Page(form, 1).Visible);
                     Assert.False(Page(form, 5).Visible);
-                    Assert.Equal(SystemColors.ActiveCaption, Field<Button>(form, "BasicSettingBtn").BackColor);
+                    Assert.Equal(SystemColors.ActiveCaption, Get<Button>(form, "BasicSettingBtn").BackColor);
 
                     Page(form, 1).setFormState = false;
                     form.Close();
@@ -175,7 +166,7 @@ namespace MultiMonitorControler.Tests
                 var page = new DeviceAdditionForm(null);
                 pc.add(page, "DeviceAdditionBtn", 1);
                 pc.Change("DeviceAdditionBtn", false, false);
-                ListBox list = Field<ListBox>(page, "DeviceListBox");
+                ListBox list = Get<ListBox>(page, "DeviceListBox");
                 Assert.Equal(2, list.Items.Count);
 
                 string devices = Path.Combine(m.State, "devices"), seed = File.ReadAllText(devices);
@@ -210,7 +201,7 @@ namespace MultiMonitorControler.Tests
                 MainForm form = Open();
                 Click(form, "ToolInfomationBtn");
 
-                string text = Field<Label>(Page(form, 6), "infoLabel").Text;
+                string text = Get<Label>(Page(form, 6), "infoLabel").Text;
                 Assert.True(Page(form, 6).Visible);
                 Assert.Contains(Settings.Default.ProjectConfigVer, text);
                 Assert.Contains(Settings.Default.ProjectDriverVer, text);

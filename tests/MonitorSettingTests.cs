@@ -1,14 +1,13 @@
-using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using MultiMonitorControler.Control;
 using MultiMonitorControler.Forms;
 using MultiMonitorControler.RegstryAccess;
 using MultiMonitorControler.Unmanaged;
 using Xunit;
+using static MultiMonitorControler.Tests.Pages;
 
 namespace MultiMonitorControler.Tests
 {
@@ -22,28 +21,6 @@ namespace MultiMonitorControler.Tests
         private const string Usb2 = @"USB\VID_1234&PID_0002\5&3C4D5E6F&0&2";
         private const string Comm1 = @"\\?\HID#VID_1234&PID_0001&COL02#6&2B3C4D5E&0&0001#{4d1e55b2-f16f-11cf-88cb-001111000030}";
         private const string Comm2 = @"\\?\HID#VID_1234&PID_0002&COL02#6&4D5E6F70&0&0001#{4d1e55b2-f16f-11cf-88cb-001111000030}";
-
-        private static T Get<T>(object form, string field)
-        {
-            return (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
-        private static void Call(object form, string handler, object sender)
-        {
-            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { sender, EventArgs.Empty });
-        }
-
-        /// <summary>
-        /// Installs the driver on a controller as a user does on the Device addition page.
-        /// </summary>
-        private static void Install(string inst)
-        {
-            var page = new DeviceAdditionForm(null);
-            page.FormShow();
-            ListBox list = Get<ListBox>(page, "DeviceListBox");
-            list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(o => o.ToString().Contains("[" + inst + "]"));
-            Call(page, "Install_Click", null);
-        }
 
         /// <summary>
         /// Clicks a monitor of the page and registers the ID in the dialog that opens.
@@ -59,11 +36,11 @@ namespace MultiMonitorControler.Tests
                     {
                         timer.Stop();
                         Get<ComboBox>(form, "cbTpID").SelectedItem = id;
-                        Call(form, "btnReg_Click", null);
+                        Click(form, "btnReg_Click", null);
                     }
                 };
                 timer.Start();
-                Call(page, "onDisplayClick", Get<DisplayObject[]>(page, "displays")[monitor]);
+                Click(page, "onDisplayClick", Get<DisplayObject[]>(page, "displays")[monitor]);
             }
         }
 
@@ -111,10 +88,7 @@ namespace MultiMonitorControler.Tests
             {
                 Install(Usb1);
                 var page = new MonitorSettingForm();
-                host.Controls.Add(page);
-                host.Show();
-                page.Visible = true;
-                page.FormShow();
+                ShowIn(host, page);
                 d.Texts.Clear();
 
                 Register(page, 0, "2");
@@ -161,7 +135,7 @@ namespace MultiMonitorControler.Tests
                 {
                     main.Show();
                     d.Texts.Clear();
-                    Call(main, "Button_Click", Get<Button>(main, "MonitorSettingBtn"));
+                    Click(main, "Button_Click", Get<Button>(main, "MonitorSettingBtn"));
                     Assert.StartsWith(Properties.Resources.TheDuplicatedTouchScreenHasDifferentMonitorIDs, d.Texts.Single());
 
                     // The monitor's ID goes to both of its controllers.
@@ -170,8 +144,8 @@ namespace MultiMonitorControler.Tests
                     Assert.Equal(1, new DriverRegAccess(Usb2).MoniIDEntry);
                     Assert.Equal(new[] { Packet(Comm1, 1), Packet(Comm2, 1) }, m.Lines("packets.log").OrderBy(l => l));
                     d.Texts.Clear();
-                    Call(main, "Button_Click", Get<Button>(main, "DeviceAdditionBtn"));
-                    Call(main, "Button_Click", Get<Button>(main, "MonitorSettingBtn"));
+                    Click(main, "Button_Click", Get<Button>(main, "DeviceAdditionBtn"));
+                    Click(main, "Button_Click", Get<Button>(main, "MonitorSettingBtn"));
                     Assert.Empty(d.Texts);
                 }
             }

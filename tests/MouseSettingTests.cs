@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using MultiMonitorControler.RegstryAccess;
 using Xunit;
+using static MultiMonitorControler.Tests.Pages;
 
 namespace MultiMonitorControler.Tests
 {
@@ -24,11 +25,6 @@ namespace MultiMonitorControler.Tests
             return page;
         }
 
-        private static string[] Packets(TestMachine m)
-        {
-            return m.Lines("packets.log").Select(l => l.Split('\t')[1].Substring(0, 10)).ToArray();
-        }
-
         [Fact]
         public void ShowListsTheMouseDeviceWithItsButtonsAsTheRegistrySays()
         {
@@ -36,26 +32,26 @@ namespace MultiMonitorControler.Tests
             {
                 PanelInput.Install();
                 var page = Show();
-                ComboBox combo = PanelInput.Get<ComboBox>(page, "comboBox1");
+                ComboBox combo = Get<ComboBox>(page, "comboBox1");
                 Assert.Equal(1, combo.Items.Count);
                 Assert.Contains("[" + Usb + "]", (string)combo.Items[0]);
-                Assert.True(PanelInput.Get<Button>(page, "button2").Enabled);
-                Assert.False(PanelInput.Get<Button>(page, "button1").Enabled);
-                Assert.False(PanelInput.Get<Button>(page, "button3").Enabled);
+                Assert.True(Get<Button>(page, "button2").Enabled);
+                Assert.False(Get<Button>(page, "button1").Enabled);
+                Assert.False(Get<Button>(page, "button3").Enabled);
 
                 var reg = new DriverRegAccessParts(Usb);
                 reg.AdjustmentEntry = 1;
                 reg.CorrectionEntry = new ushort[] { 1, 2, 3, 4, 5, 6, 7, 8 };
                 reg.IdealEntry = new ushort[] { 1, 2, 3, 4, 5, 6, 7, 8 };
                 page.FormShow();
-                Assert.True(PanelInput.Get<Button>(page, "button1").Enabled);
-                Assert.True(PanelInput.Get<Button>(page, "button3").Enabled);
+                Assert.True(Get<Button>(page, "button1").Enabled);
+                Assert.True(Get<Button>(page, "button3").Enabled);
 
                 // Without its mouse part the controller is not offered.
                 reg.DeleteRegEntry("Parts002");
                 page.FormShow();
                 Assert.Equal(Properties.Resources.ThereIsNoAppropriateDriver, (string)combo.Items[0]);
-                Assert.False(PanelInput.Get<Button>(page, "button2").Enabled);
+                Assert.False(Get<Button>(page, "button2").Enabled);
             }
         }
 
@@ -77,7 +73,7 @@ namespace MultiMonitorControler.Tests
                     p => { PanelInput.Mouse(p, 1, 600, 500, mouse2); PanelInput.Mouse(p, 1, 600, 500, mouse2); PanelInput.Key(p, 13); },
                     p => { PanelInput.Mouse(p, 1, 600, 500); PanelInput.Mouse(p, 1, 600, 500); PanelInput.Key(p, 13); }))
                 {
-                    PanelInput.Click(page, "MappingButton_Click");
+                    Click(page, "MappingButton_Click");
                     Assert.Equal(2, user.Panels.Count);
                     Assert.Empty(user.Boxes.Texts);
                 }
@@ -88,15 +84,15 @@ namespace MultiMonitorControler.Tests
                 // Both screens of the test display span the desktop, at 0,0.
                 Assert.Equal(new ushort[] { 0, 0, 65535, 65535 }, reg.MonitorMappingEntry);
                 Assert.Equal(new ushort[] { 0, 0, 65535, 65535 }, reg2.MonitorMappingEntry);
-                Assert.Equal(new[] { "02FC010B00", "02FC010B00" }, Packets(m));
+                Assert.Equal(new[] { "02FC010B00", "02FC010B00" }, m.Packets());
                 Assert.Contains("PID_0002&COL02", m.Lines("packets.log")[1]);
 
                 using (new PanelInput.User(p => { PanelInput.Mouse(p, 1, 600, 500); PanelInput.Mouse(p, 1, 600, 500); PanelInput.Key(p, 27); }))
                 {
-                    PanelInput.Click(page, "MappingButton_Click");
+                    Click(page, "MappingButton_Click");
                 }
                 Assert.Equal(Monitor1, reg.MonitorSymbolEntry);
-                Assert.Equal(2, Packets(m).Length);
+                Assert.Equal(2, m.Packets().Length);
             }
         }
 
@@ -110,7 +106,7 @@ namespace MultiMonitorControler.Tests
                 int[] offsets = { 18, 0, 18, 0, 5, 0, -4, -4 };
                 using (new PanelInput.User(p => PanelInput.Marks(p, offsets, true), p => PanelInput.Key(p, 13)))
                 {
-                    PanelInput.Click(page, "button2_Click");
+                    Click(page, "button2_Click");
                 }
                 var reg = new DriverRegAccessParts(Usb);
                 Assert.Equal(1, reg.AdjustmentEntry);
@@ -119,16 +115,16 @@ namespace MultiMonitorControler.Tests
 
                 using (var user = new PanelInput.User(p => PanelInput.Key(p, 13)))
                 {
-                    PanelInput.Click(page, "button1_Click");
+                    Click(page, "button1_Click");
                     Assert.Single(user.Panels);
                 }
                 using (new Dialogs(DialogResult.Yes))
                 {
-                    PanelInput.Click(page, "button3_Click");
+                    Click(page, "button3_Click");
                 }
                 Assert.Equal(0, reg.AdjustmentEntry);
                 Assert.Null(reg.CorrectionEntry);
-                Assert.Equal(new[] { "02FC020800", "02FC020804", "02FC020804", "02FC020800" }, Packets(m));
+                Assert.Equal(new[] { "02FC020800", "02FC020804", "02FC020804", "02FC020800" }, m.Packets());
             }
         }
     }

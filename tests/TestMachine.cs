@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using MultiMonitorControler.Panels;
 using MultiMonitorControler.Unmanaged;
 
 namespace MultiMonitorControler.Tests
@@ -37,6 +39,14 @@ namespace MultiMonitorControler.Tests
             return File.Exists(path) ? File.ReadAllLines(path) : new string[0];
         }
 
+        /// <summary>
+        /// The first five bytes (10 hex digits) of each packet sent, in order.
+        /// </summary>
+        public string[] Packets()
+        {
+            return Lines("packets.log").Select(l => l.Split('\t')[1].Substring(0, 10)).ToArray();
+        }
+
         public void Dispose()
         {
             UnmanagedControler.exDevMgrFinish();
@@ -51,6 +61,66 @@ namespace MultiMonitorControler.Tests
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
             }
             return dir;
+        }
+    }
+
+    /// <summary>
+    /// Works the program's pages as a user does, reaching their private fields and handlers by
+    /// reflection.
+    /// </summary>
+    static class Pages
+    {
+        public static T Get<T>(object form, string field)
+        {
+            return (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        public static object Call(object form, string method, params object[] args)
+        {
+            return form.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
+        }
+
+        /// <summary>
+        /// Runs an event handler as its control does.
+        /// </summary>
+        public static void Click(object form, string handler, object sender = null)
+        {
+            Call(form, handler, sender, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Selects the row of inst in the page's DeviceListBox (none when inst is null).
+        /// </summary>
+        public static void Select(object form, string inst)
+        {
+            ListBox list = Get<ListBox>(form, "DeviceListBox");
+            list.SelectedIndex = inst == null ? -1 : list.Items.Cast<object>().ToList().FindIndex(o => o.ToString().Contains("[" + inst + "]"));
+        }
+
+        /// <summary>
+        /// Installs the driver on each device through the Device addition page; the caller answers
+        /// its questions.
+        /// </summary>
+        public static void Install(params string[] insts)
+        {
+            var page = new DeviceAdditionForm(null);
+            page.FormShow();
+            foreach (string inst in insts)
+            {
+                Select(page, inst);
+                Click(page, "Install_Click");
+            }
+        }
+
+        /// <summary>
+        /// Shows the page in a shown window, as PanelControler.Change does in the main window.
+        /// </summary>
+        public static void ShowIn(Form host, BaseForm page)
+        {
+            host.Controls.Add(page);
+            host.Show();
+            page.Visible = true;
+            page.FormShow();
         }
     }
 

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Calibration.CabInfo.Panel;
 using MultiMonitorControler.RegstryAccess;
 using Xunit;
+using static MultiMonitorControler.Tests.Pages;
 
 namespace MultiMonitorControler.Tests
 {
@@ -27,11 +28,6 @@ namespace MultiMonitorControler.Tests
             return page;
         }
 
-        private static string[] Packets(TestMachine m)
-        {
-            return m.Lines("packets.log").Select(l => l.Split('\t')[1].Substring(0, 10)).ToArray();
-        }
-
         [Fact]
         public void ShowListsTheMonitorDeviceWithItsButtonsAsTheRegistrySays()
         {
@@ -39,28 +35,28 @@ namespace MultiMonitorControler.Tests
             {
                 PanelInput.Install();
                 var page = Show();
-                ComboBox combo = PanelInput.Get<ComboBox>(page, "comboBox1");
+                ComboBox combo = Get<ComboBox>(page, "comboBox1");
                 Assert.Equal(1, combo.Items.Count);
                 Assert.Contains("[" + Usb + "]", (string)combo.Items[0]);
-                Assert.True(PanelInput.Get<Button>(page, "CalibrationExecuteBtn").Enabled);
-                Assert.False(PanelInput.Get<Button>(page, "CalibrationResetBtn").Enabled);
-                Assert.False(PanelInput.Get<Button>(page, "CalibrationConfirmBtn").Enabled);
+                Assert.True(Get<Button>(page, "CalibrationExecuteBtn").Enabled);
+                Assert.False(Get<Button>(page, "CalibrationResetBtn").Enabled);
+                Assert.False(Get<Button>(page, "CalibrationConfirmBtn").Enabled);
 
                 var reg = new DriverRegAccessParts(Usb);
                 reg.AdjustmentEntry = 1;
                 reg.CorrectionEntry = new ushort[] { 1, 2, 3, 4, 5, 6, 7, 8 };
                 page.FormShow();
-                Assert.True(PanelInput.Get<Button>(page, "CalibrationResetBtn").Enabled);
-                Assert.False(PanelInput.Get<Button>(page, "CalibrationConfirmBtn").Enabled);
+                Assert.True(Get<Button>(page, "CalibrationResetBtn").Enabled);
+                Assert.False(Get<Button>(page, "CalibrationConfirmBtn").Enabled);
                 reg.IdealEntry = new ushort[] { 1, 2, 3, 4, 5, 6, 7, 8 };
                 page.FormShow();
-                Assert.True(PanelInput.Get<Button>(page, "CalibrationConfirmBtn").Enabled);
+                Assert.True(Get<Button>(page, "CalibrationConfirmBtn").Enabled);
 
                 // Without its monitor the controller is not offered.
                 File.WriteAllText(Path.Combine(m.State, "digimon"), "");
                 page.FormShow();
                 Assert.Equal(Properties.Resources.ThereIsNoAppropriateDriver, (string)combo.Items[0]);
-                Assert.False(PanelInput.Get<Button>(page, "CalibrationExecuteBtn").Enabled);
+                Assert.False(Get<Button>(page, "CalibrationExecuteBtn").Enabled);
             }
         }
 
@@ -71,8 +67,8 @@ namespace MultiMonitorControler.Tests
             using (var d = new Dialogs(DialogResult.OK))
             {
                 var page = Show();
-                PanelInput.Click(page, "TabbletPCBtn_Click");
-                PanelInput.Click(page, "PenAndTouchBtn_Click");
+                Click(page, "TabbletPCBtn_Click");
+                Click(page, "PenAndTouchBtn_Click");
                 for (int i = 0; (i < 100) && (m.Lines("tabletpc.log").Length < 2); i++)
                 {
                     System.Threading.Thread.Sleep(50);
@@ -84,7 +80,7 @@ namespace MultiMonitorControler.Tests
                 Environment.SetEnvironmentVariable("PATH", "/usr/bin:/bin");
                 try
                 {
-                    PanelInput.Click(page, "TabbletPCBtn_Click");
+                    Click(page, "TabbletPCBtn_Click");
                 }
                 finally
                 {
@@ -105,7 +101,7 @@ namespace MultiMonitorControler.Tests
                 int[] offsets = { 18, 0, 0, -15, 5, 0, -4, -4 };
                 using (var user = new PanelInput.User(p => PanelInput.Marks(p, offsets, false), p => PanelInput.Key(p, 13)))
                 {
-                    PanelInput.Click(page, "CalibrationExecuteBtn_Click");
+                    Click(page, "CalibrationExecuteBtn_Click");
                     Assert.Equal(2, user.Panels.Count);
                     Assert.Equal(Screen.AllScreens[0].Bounds.Size, user.Panels[0].ClientSize);
                     Assert.Empty(user.Boxes.Texts);
@@ -114,8 +110,8 @@ namespace MultiMonitorControler.Tests
                 Assert.Equal(1, reg.AdjustmentEntry);
                 Assert.Equal(new ushort[] { 1587, 1983, 31179, 1983, 1587, 30783, 31179, 30783 }, reg.IdealEntry);
                 Assert.Equal(new ushort[] { 2047, 1983, 31179, 1503, 1587, 30783, 31179, 30783 }, reg.CorrectionEntry);
-                Assert.Equal(new[] { "02FC020800", "02FC020804" }, Packets(m));
-                Assert.True(PanelInput.Get<Button>(page, "CalibrationConfirmBtn").Enabled);
+                Assert.Equal(new[] { "02FC020800", "02FC020804" }, m.Packets());
+                Assert.True(Get<Button>(page, "CalibrationConfirmBtn").Enabled);
             }
         }
 
@@ -130,7 +126,7 @@ namespace MultiMonitorControler.Tests
                 int[] first = { 20, 0, 0, 0, 0, 0, 0, 0 }, second = { 0, 0, 0, 0, 0, 0, 0, 20 };
                 using (new PanelInput.User(p => PanelInput.Marks(p, first, false), p => PanelInput.Key(p, 32), p => PanelInput.Marks(p, second, false), p => PanelInput.Key(p, 13)))
                 {
-                    PanelInput.Click(page, "CalibrationExecuteBtn_Click");
+                    Click(page, "CalibrationExecuteBtn_Click");
                 }
                 ushort[] stored = reg.CorrectionEntry;
                 Assert.Equal(new ushort[] { 1587, 1983, 31179, 1983, 1587, 30783, 31179, 31423 }, stored);
@@ -139,15 +135,15 @@ namespace MultiMonitorControler.Tests
                 File.Delete(Path.Combine(m.State, "packets.log"));
                 using (new PanelInput.User(p => PanelInput.Marks(p, first, false), p => PanelInput.Key(p, 27)))
                 {
-                    PanelInput.Click(page, "CalibrationExecuteBtn_Click");
+                    Click(page, "CalibrationExecuteBtn_Click");
                 }
                 using (new PanelInput.User(p => PanelInput.Key(p, 27)))
                 {
-                    PanelInput.Click(page, "CalibrationExecuteBtn_Click");
+                    Click(page, "CalibrationExecuteBtn_Click");
                 }
                 Assert.Equal(stored, reg.CorrectionEntry);
                 Assert.Equal(1, reg.AdjustmentEntry);
-                Assert.Equal(new[] { "02FC020800", "02FC020804", "02FC020804", "02FC020800", "02FC020804" }, Packets(m));
+                Assert.Equal(new[] { "02FC020800", "02FC020804", "02FC020804", "02FC020800", "02FC020804" }, m.Packets());
             }
         }
 
@@ -165,31 +161,31 @@ namespace MultiMonitorControler.Tests
                 var page = Show();
                 using (var user = new PanelInput.User(p => PanelInput.Key(p, 13)))
                 {
-                    PanelInput.Click(page, "CalibrationConfirmBtn_Click");
+                    Click(page, "CalibrationConfirmBtn_Click");
                     Assert.Single(user.Panels);
                 }
                 Assert.Equal(0, reg.AdjustmentEntry);
                 Assert.Equal(correction, reg.CorrectionEntry);
-                Assert.Equal(new[] { "02FC020804", "02FC020800" }, Packets(m));
+                Assert.Equal(new[] { "02FC020804", "02FC020800" }, m.Packets());
 
                 reg.AdjustmentEntry = 1;
                 page.FormShow();
                 using (var d = new Dialogs(DialogResult.No))
                 {
-                    PanelInput.Click(page, "CalibrationResetBtn_Click");
+                    Click(page, "CalibrationResetBtn_Click");
                     Assert.Equal(Properties.Resources.CalibrationResetQuery, d.Texts.Single());
                 }
                 Assert.Equal(correction, reg.CorrectionEntry);
                 using (new Dialogs(DialogResult.Yes))
                 {
-                    PanelInput.Click(page, "CalibrationResetBtn_Click");
+                    Click(page, "CalibrationResetBtn_Click");
                 }
                 Assert.Equal(0, reg.AdjustmentEntry);
                 Assert.Null(reg.CorrectionEntry);
                 Assert.Null(reg.IdealEntry);
-                Assert.Equal("02FC020800", Packets(m).Last());
-                Assert.False(PanelInput.Get<Button>(page, "CalibrationResetBtn").Enabled);
-                Assert.False(PanelInput.Get<Button>(page, "CalibrationConfirmBtn").Enabled);
+                Assert.Equal("02FC020800", m.Packets().Last());
+                Assert.False(Get<Button>(page, "CalibrationResetBtn").Enabled);
+                Assert.False(Get<Button>(page, "CalibrationConfirmBtn").Enabled);
             }
         }
     }
@@ -213,27 +209,10 @@ namespace MultiMonitorControler.Tests
         /// </summary>
         public static void Install(params string[] controllers)
         {
-            var page = new DeviceAdditionForm(null);
-            page.FormShow();
-            ListBox list = Get<ListBox>(page, "DeviceListBox");
-            foreach (string inst in (0 < controllers.Length) ? controllers : new[] { @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1" })
+            using (new Dialogs(DialogResult.Yes))
             {
-                list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(o => o.ToString().Contains("[" + inst + "]"));
-                using (new Dialogs(DialogResult.Yes))
-                {
-                    Click(page, "Install_Click");
-                }
+                Pages.Install((0 < controllers.Length) ? controllers : new[] { @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1" });
             }
-        }
-
-        public static T Get<T>(object form, string field)
-        {
-            return (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
-        public static void Click(object form, string handler)
-        {
-            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
         }
 
         /// <summary>
