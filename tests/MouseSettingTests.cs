@@ -17,21 +17,13 @@ namespace MultiMonitorControler.Tests
         private const string Usb2 = @"USB\VID_1234&PID_0002\5&3C4D5E6F&0&2";
         private const string Monitor1 = @"\\?\DISPLAY#MON0002#4&1A2B3C4D&0&UID1#{e6f07b5f-ee97-4a90-b076-33f57bf4eaa7}";
 
-        private static MouseSettingForm Show()
-        {
-            var page = new MouseSettingForm();
-            page.CreateControl();
-            page.FormShow();
-            return page;
-        }
-
         [Fact]
         public void ShowListsTheMouseDeviceWithItsButtonsAsTheRegistrySays()
         {
             using (var m = new TestMachine())
             {
                 PanelInput.Install();
-                var page = Show();
+                var page = Shown<MouseSettingForm>();
                 ComboBox combo = Get<ComboBox>(page, "comboBox1");
                 Assert.Equal(1, combo.Items.Count);
                 Assert.Contains("[" + Usb + "]", (string)combo.Items[0]);
@@ -66,7 +58,7 @@ namespace MultiMonitorControler.Tests
                 File.AppendAllText(Path.Combine(m.State, "digimon"), "1\t" + @"HID\VID_1234&PID_0002&COL01\6&4D5E6F70&0&0000" + "\t" + Usb2 + "\n");
                 Unmanaged.UnmanagedControler.exDevMgrInit();
                 PanelInput.Install(Usb, Usb2);
-                var page = Show();
+                var page = Shown<MouseSettingForm>();
                 string mouse2 = PanelInput.MouseName.Replace("PID_0001", "PID_0002").Replace("6&2B3C4D5E", "6&4D5E6F70");
                 // Each screen is touched twice by the panel put on the other.
                 using (var user = new PanelInput.User(
@@ -102,7 +94,7 @@ namespace MultiMonitorControler.Tests
             using (var m = new TestMachine())
             {
                 PanelInput.Install();
-                var page = Show();
+                var page = Shown<MouseSettingForm>();
                 int[] offsets = { 18, 0, 18, 0, 5, 0, -4, -4 };
                 using (new PanelInput.User(p => PanelInput.Marks(p, offsets, true), p => PanelInput.Key(p, 13)))
                 {

@@ -70,6 +70,17 @@ namespace MultiMonitorControler.Tests
     /// </summary>
     static class Pages
     {
+        /// <summary>
+        /// A page created and filled by its FormShow, without a host window.
+        /// </summary>
+        public static T Shown<T>() where T : Panels.BaseForm, new()
+        {
+            var page = new T();
+            page.CreateControl();
+            page.FormShow();
+            return page;
+        }
+
         public static T Get<T>(object form, string field)
         {
             return (T)form.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);

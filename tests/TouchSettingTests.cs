@@ -20,21 +20,13 @@ namespace MultiMonitorControler.Tests
     {
         private const string Usb = @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1";
 
-        private static TouchSettingForm Show()
-        {
-            var page = new TouchSettingForm();
-            page.CreateControl();
-            page.FormShow();
-            return page;
-        }
-
         [Fact]
         public void ShowListsTheMonitorDeviceWithItsButtonsAsTheRegistrySays()
         {
             using (var m = new TestMachine())
             {
                 PanelInput.Install();
-                var page = Show();
+                var page = Shown<TouchSettingForm>();
                 ComboBox combo = Get<ComboBox>(page, "comboBox1");
                 Assert.Equal(1, combo.Items.Count);
                 Assert.Contains("[" + Usb + "]", (string)combo.Items[0]);
@@ -66,7 +58,7 @@ namespace MultiMonitorControler.Tests
             using (var m = new TestMachine())
             using (var d = new Dialogs(DialogResult.OK))
             {
-                var page = Show();
+                var page = Shown<TouchSettingForm>();
                 Click(page, "TabbletPCBtn_Click");
                 Click(page, "PenAndTouchBtn_Click");
                 for (int i = 0; (i < 100) && (m.Lines("tabletpc.log").Length < 2); i++)
@@ -96,7 +88,7 @@ namespace MultiMonitorControler.Tests
             using (var m = new TestMachine())
             {
                 PanelInput.Install();
-                var page = Show();
+                var page = Shown<TouchSettingForm>();
                 // Touches 18 and 15 px off are kept, 5 px and 4,4 px off are taken as the marks.
                 int[] offsets = { 18, 0, 0, -15, 5, 0, -4, -4 };
                 using (var user = new PanelInput.User(p => PanelInput.Marks(p, offsets, false), p => PanelInput.Key(p, 13)))
@@ -121,7 +113,7 @@ namespace MultiMonitorControler.Tests
             using (var m = new TestMachine())
             {
                 PanelInput.Install();
-                var page = Show();
+                var page = Shown<TouchSettingForm>();
                 var reg = new DriverRegAccessParts(Usb);
                 int[] first = { 20, 0, 0, 0, 0, 0, 0, 0 }, second = { 0, 0, 0, 0, 0, 0, 0, 20 };
                 using (new PanelInput.User(p => PanelInput.Marks(p, first, false), p => PanelInput.Key(p, 32), p => PanelInput.Marks(p, second, false), p => PanelInput.Key(p, 13)))
@@ -158,7 +150,7 @@ namespace MultiMonitorControler.Tests
                 reg.CorrectionEntry = correction;
                 reg.IdealEntry = new ushort[] { 1587, 1983, 31179, 1983, 1587, 30783, 31179, 30783 };
                 reg.AdjustmentEntry = 0;
-                var page = Show();
+                var page = Shown<TouchSettingForm>();
                 using (var user = new PanelInput.User(p => PanelInput.Key(p, 13)))
                 {
                     Click(page, "CalibrationConfirmBtn_Click");
