@@ -16,10 +16,10 @@ namespace MultiMonitorControler.Tests
     /// </summary>
     public class BasicSettingTests
     {
-        private const string Usb = @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1";
+        private const string Usb = @"USB\VID_1234&PID_0001&MI_00\6&2B3C4D5E&0&0000";
         private const string Com = @"ACPI\PNP0501\1";
         private const string Serial = @"ROOT\HIDCLASS\0000";
-        private const string Panel = @"\\?\HID#VID_1234&PID_0001&COL02#6&2B3C4D5E&0&0001#{4d1e55b2-f16f-11cf-88cb-001111000030}";
+        private const string Panel = @"\\?\HID#VID_1234&PID_0001&MI_00&COL02#7&3C4D5E6F&0&0001#{4d1e55b2-f16f-11cf-88cb-001111000030}";
 
         /// <summary>
         /// Installs the driver on each device through the Device addition page, as a user would, and
@@ -56,7 +56,7 @@ namespace MultiMonitorControler.Tests
         /// </summary>
         private static void Unreachable(TestMachine m)
         {
-            File.WriteAllLines(Path.Combine(m.State, "devices"), m.Lines("devices").Select(l => l.StartsWith(@"HID\VID_1234&PID_0001&COL02\") ? l.Replace("\t0x0000000A\t", "\t0x00000000\t") : l));
+            File.WriteAllLines(Path.Combine(m.State, "devices"), m.Lines("devices").Select(l => l.StartsWith(@"HID\VID_1234&PID_0001&MI_00&COL02\") ? l.Replace("\t0x0000000A\t", "\t0x00000000\t") : l));
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace MultiMonitorControler.Tests
     /// </summary>
     public class DeviceAdditionTests
     {
-        private const string Usb = @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1";
+        private const string Usb = @"USB\VID_1234&PID_0001&MI_00\6&2B3C4D5E&0&0000";
         private const string Com = @"ACPI\PNP0501\1";
         private const string SerialNode = @"ROOT\HIDCLASS\0000";
 
@@ -98,7 +98,7 @@ namespace MultiMonitorControler.Tests
                 Assert.Equal(1, new DriverRegAccessParts(Usb).FindPartsType(new[] { 1 }));
                 Assert.Equal(4, new DriverRegAccessParts(Usb).FindPartsType(new[] { 4 }));
                 Assert.EndsWith(@"driver\TouchFilter.inf", Inf(m, Usb));
-                Assert.EndsWith(@"driver\MouseFilter.inf", Inf(m, @"HID\VID_1234&PID_0001&COL03\6&2B3C4D5E&0&0002"));
+                Assert.EndsWith(@"driver\MouseFilter.inf", Inf(m, @"HID\VID_1234&PID_0001&MI_00&COL03\7&3C4D5E6F&0&0002"));
                 Assert.Contains(Rows(form), r => r.Contains("[" + Usb + "]") && r.Contains(" : 1)"));
                 Assert.StartsWith(Properties.Resources.InstallHasBeenCompleted, d.Texts.Last());
 
@@ -209,11 +209,11 @@ namespace MultiMonitorControler.Tests
                 Assert.Equal(" DEVICE : " + Usb, rows[0]);
                 Assert.Equal(4, rows.Length);
                 Assert.All(rows.Skip(1), r => Assert.Contains(" ST:0x0000000A PROB:0x00000000 CR:0x00000000 CHK:True", r));
-                Assert.Contains(@"INST:HID\VID_1234&PID_0001&COL03\6&2B3C4D5E&0&0002", rows[3]);
+                Assert.Contains(@"INST:HID\VID_1234&PID_0001&MI_00&COL03\7&3C4D5E6F&0&0002", rows[3]);
 
                 Click(form, "DeviceListUpdate_Click", null);
                 Click(form, "Uninstall_Click", Usb);
-                Assert.Equal(@" DEVICE : USB\ROOT_HUB30\4&2F1A3B4C&0&0", Rows(form)[0]);
+                Assert.Equal(@" DEVICE : USB\VID_1234&PID_0001\5&1A2B3C4D&0&1", Rows(form)[0]);
                 Assert.Contains(Rows(form), r => r.Contains("INST:" + Usb + " ST:0x0000000A"));
             }
         }

@@ -10,7 +10,7 @@ namespace MultiMonitorControler.Tests
     /// </summary>
     public class DeviceListTests
     {
-        const string Usb = @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1";
+        const string Usb = @"USB\VID_1234&PID_0001&MI_00\6&2B3C4D5E&0&0000";
         const string Com = @"ACPI\PNP0501\1";
 
         static int TypeOf(DeviceList list, string inst)
@@ -54,7 +54,7 @@ namespace MultiMonitorControler.Tests
                 Assert.True(check.chkChildDevice());
                 Assert.Equal(3, check.getSaveChildNum);
 
-                UnmanagedControler.exDevMgrDeviceDisable(@"HID\VID_1234&PID_0001&COL02\6&2B3C4D5E&0&0001");
+                UnmanagedControler.exDevMgrDeviceDisable(@"HID\VID_1234&PID_0001&MI_00&COL02\7&3C4D5E6F&0&0001");
                 check = new DeviceStatusCheck(Usb);
                 Assert.True(check.chkDevice());
                 Assert.False(check.chkChildDevice());

@@ -13,9 +13,9 @@ namespace MultiMonitorControler.Tests
     /// </summary>
     public class DeviceStateTests
     {
-        private const string Usb = @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1";
-        private const string Col02 = @"HID\VID_1234&PID_0001&COL02\6&2B3C4D5E&0&0001";
-        private const string Col03 = @"HID\VID_1234&PID_0001&COL03\6&2B3C4D5E&0&0002";
+        private const string Usb = @"USB\VID_1234&PID_0001&MI_00\6&2B3C4D5E&0&0000";
+        private const string Col02 = @"HID\VID_1234&PID_0001&MI_00&COL02\7&3C4D5E6F&0&0001";
+        private const string Col03 = @"HID\VID_1234&PID_0001&MI_00&COL03\7&3C4D5E6F&0&0002";
         private const string SerialNode = @"ROOT\HIDCLASS\0000";
 
         private static DeviceStateForm ShowState()
@@ -90,12 +90,12 @@ namespace MultiMonitorControler.Tests
         }
 
         [Fact]
-        public void MaintenanceRunsTheToolOnTheComDeviceInDebugModeOrSaysItIsMissing()
+        public void MaintenanceRunsTheToolOnTheComDeviceInDebugModeOrTheUsbMi01ChildOrSaysItIsMissing()
         {
             using (var m = new TestMachine())
             using (var d = new Dialogs(DialogResult.Yes))
             {
-                Install(@"ACPI\PNP0501\1");
+                Install(@"ACPI\PNP0501\1", Usb);
                 var form = ShowState();
                 Select(form, SerialNode);
                 string tool = Path.Combine(new AppInformation.AppInfo().getTPMaintenanceProgramPath, "TPOffset.exe");
@@ -118,6 +118,14 @@ namespace MultiMonitorControler.Tests
                 Assert.Equal(new[] { symbol }, m.Lines("tpoffset.log"));
                 Assert.Equal(new[] { (symbol + "\t02FC020E01").PadRight(symbol.Length + 129, '0'), (symbol + "\t02FC020E00").PadRight(symbol.Length + 129, '0') },
                     m.Lines("packets.log"));
+                Assert.Equal(shown, d.Texts.Count);
+
+                // The USB controller: the first child of its composite parent's "&MI_01" interface,
+                // with the driver mode left alone.
+                Select(form, Usb);
+                Click(form, "MaintenanceBtn_Click");
+                Assert.Equal(new[] { symbol, @"\\?\HID#VID_1234&PID_0001&MI_01#7&4D5E6F70&0&0000#{4d1e55b2-f16f-11cf-88cb-001111000030}" }, m.Lines("tpoffset.log"));
+                Assert.Equal(2, m.Lines("packets.log").Length);
                 Assert.Equal(shown, d.Texts.Count);
             }
         }

@@ -18,8 +18,8 @@ namespace MultiMonitorControler.Tests
     /// </summary>
     public class MainFormTests
     {
-        private const string Touch = @"HID\VID_1234&PID_0001&COL01\6&2B3C4D5E&0&0000";
-        private const string Node = @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1";
+        private const string Touch = @"HID\VID_1234&PID_0001&MI_00&COL01\7&3C4D5E6F&0&0000";
+        private const string Node = @"USB\VID_1234&PID_0001&MI_00\6&2B3C4D5E&0&0000";
 
         /// <summary>
         /// Opens the main window as the program does; its Load runs the start-up checks.

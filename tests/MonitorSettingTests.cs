@@ -17,10 +17,10 @@ namespace MultiMonitorControler.Tests
     /// </summary>
     public class MonitorSettingTests
     {
-        private const string Usb1 = @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1";
-        private const string Usb2 = @"USB\VID_1234&PID_0002\5&3C4D5E6F&0&2";
-        private const string Comm1 = @"\\?\HID#VID_1234&PID_0001&COL02#6&2B3C4D5E&0&0001#{4d1e55b2-f16f-11cf-88cb-001111000030}";
-        private const string Comm2 = @"\\?\HID#VID_1234&PID_0002&COL02#6&4D5E6F70&0&0001#{4d1e55b2-f16f-11cf-88cb-001111000030}";
+        private const string Usb1 = @"USB\VID_1234&PID_0001&MI_00\6&2B3C4D5E&0&0000";
+        private const string Usb2 = @"USB\VID_1234&PID_0002&MI_00\6&4D5E6F70&0&0000";
+        private const string Comm1 = @"\\?\HID#VID_1234&PID_0001&MI_00&COL02#7&3C4D5E6F&0&0001#{4d1e55b2-f16f-11cf-88cb-001111000030}";
+        private const string Comm2 = @"\\?\HID#VID_1234&PID_0002&MI_00&COL02#7&3C4D5E6F&0&0001#{4d1e55b2-f16f-11cf-88cb-001111000030}";
 
         /// <summary>
         /// Clicks a monitor of the page and registers the ID in the dialog that opens.
@@ -101,7 +101,7 @@ namespace MultiMonitorControler.Tests
 
                 // Without its communication collection the controller cannot be told.
                 string devices = Path.Combine(m.State, "devices");
-                File.WriteAllLines(devices, File.ReadAllLines(devices).Where(l => !l.StartsWith(@"HID\VID_1234&PID_0001&COL02")));
+                File.WriteAllLines(devices, File.ReadAllLines(devices).Where(l => !l.StartsWith(@"HID\VID_1234&PID_0001&MI_00&COL02")));
                 Register(page, 0, "1");
                 Assert.Equal(1, new DriverRegAccess(Usb1).MoniIDEntry);
                 Assert.Single(m.Lines("packets.log"));
@@ -125,7 +125,7 @@ namespace MultiMonitorControler.Tests
                 string reg = Path.Combine(m.State, "mouse.reg");
                 File.WriteAllLines(reg, new[] {
                     "Windows Registry Editor Version 5.00",
-                    @"[HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Services\MultiFunctionDriver\Parameters\Device\USB#VID_1234&PID_0002#5&3C4D5E6F&0&2]",
+                    @"[HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Services\MultiFunctionDriver\Parameters\Device\USB#VID_1234&PID_0002&MI_00#6&4D5E6F70&0&0000]",
                     "\"Parts001\"=hex:00,00,00,00,00,00,00,00,00,00,00,00,00,00,00,00,04",
                     @"""MonitorSymbol""=""\\\\?\\DISPLAY#MON0001#4&1A2B3C4D&0&UID0#{e6f07b5f-ee97-4a90-b076-33f57bf4eaa7}""" });
                 Process.Start(new ProcessStartInfo("reg", "import " + reg) { UseShellExecute = false }).WaitForExit();

@@ -13,8 +13,8 @@ namespace MultiMonitorControler.Tests
     /// </summary>
     public class MouseSettingTests
     {
-        private const string Usb = @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1";
-        private const string Usb2 = @"USB\VID_1234&PID_0002\5&3C4D5E6F&0&2";
+        private const string Usb = @"USB\VID_1234&PID_0001&MI_00\6&2B3C4D5E&0&0000";
+        private const string Usb2 = @"USB\VID_1234&PID_0002&MI_00\6&4D5E6F70&0&0000";
         private const string Monitor1 = @"\\?\DISPLAY#MON0002#4&1A2B3C4D&0&UID1#{e6f07b5f-ee97-4a90-b076-33f57bf4eaa7}";
 
         [Fact]
@@ -55,11 +55,11 @@ namespace MultiMonitorControler.Tests
                 // A second controller, on the second monitor.
                 string[] first = m.Lines("devices").Where(l => l.Contains("VID_1234&PID_0001")).ToArray();
                 File.AppendAllLines(Path.Combine(m.State, "devices"), first.Select(l => l.Replace("PID_0001", "PID_0002").Replace("5&1A2B3C4D&0&1", "5&3C4D5E6F&0&2").Replace("6&2B3C4D5E", "6&4D5E6F70")));
-                File.AppendAllText(Path.Combine(m.State, "digimon"), "1\t" + @"HID\VID_1234&PID_0002&COL01\6&4D5E6F70&0&0000" + "\t" + Usb2 + "\n");
+                File.AppendAllText(Path.Combine(m.State, "digimon"), "1\t" + @"HID\VID_1234&PID_0002&MI_00&COL01\7&3C4D5E6F&0&0000" + "\t" + Usb2 + "\n");
                 Unmanaged.UnmanagedControler.exDevMgrInit();
                 PanelInput.Install(Usb, Usb2);
                 var page = Shown<MouseSettingForm>();
-                string mouse2 = PanelInput.MouseName.Replace("PID_0001", "PID_0002").Replace("6&2B3C4D5E", "6&4D5E6F70");
+                string mouse2 = PanelInput.MouseName.Replace("PID_0001", "PID_0002");
                 // Each screen is touched twice by the panel put on the other.
                 using (var user = new PanelInput.User(
                     p => { PanelInput.Mouse(p, 1, 600, 500, mouse2); PanelInput.Mouse(p, 1, 600, 500, mouse2); PanelInput.Key(p, 13); },
@@ -77,7 +77,7 @@ namespace MultiMonitorControler.Tests
                 Assert.Equal(new ushort[] { 0, 0, 65535, 65535 }, reg.MonitorMappingEntry);
                 Assert.Equal(new ushort[] { 0, 0, 65535, 65535 }, reg2.MonitorMappingEntry);
                 Assert.Equal(new[] { "02FC010B00", "02FC010B00" }, m.Packets());
-                Assert.Contains("PID_0002&COL02", m.Lines("packets.log")[1]);
+                Assert.Contains("PID_0002&MI_00&COL02", m.Lines("packets.log")[1]);
 
                 using (new PanelInput.User(p => { PanelInput.Mouse(p, 1, 600, 500); PanelInput.Mouse(p, 1, 600, 500); PanelInput.Key(p, 27); }))
                 {

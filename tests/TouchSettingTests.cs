@@ -18,7 +18,7 @@ namespace MultiMonitorControler.Tests
     /// </summary>
     public class TouchSettingTests
     {
-        private const string Usb = @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1";
+        private const string Usb = @"USB\VID_1234&PID_0001&MI_00\6&2B3C4D5E&0&0000";
 
         [Fact]
         public void ShowListsTheMonitorDeviceWithItsButtonsAsTheRegistrySays()
@@ -188,8 +188,8 @@ namespace MultiMonitorControler.Tests
     /// </summary>
     static class PanelInput
     {
-        public const string TouchName = @"\\?\HID#VID_1234&PID_0001&COL01#6&2B3C4D5E&0&0000#{4d1e55b2-f16f-11cf-88cb-001111000030}";
-        public const string MouseName = @"\\?\HID#VID_1234&PID_0001&COL03#6&2B3C4D5E&0&0002#{378de44c-56ef-11d1-bc8c-00a0c91405dd}";
+        public const string TouchName = @"\\?\HID#VID_1234&PID_0001&MI_00&COL01#7&3C4D5E6F&0&0000#{4d1e55b2-f16f-11cf-88cb-001111000030}";
+        public const string MouseName = @"\\?\HID#VID_1234&PID_0001&MI_00&COL03#7&3C4D5E6F&0&0002#{378de44c-56ef-11d1-bc8c-00a0c91405dd}";
 
         private static readonly Type Xplat = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
         private static readonly MethodInfo SendMessage = Xplat.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
@@ -203,7 +203,7 @@ namespace MultiMonitorControler.Tests
         {
             using (new Dialogs(DialogResult.Yes))
             {
-                Pages.Install((0 < controllers.Length) ? controllers : new[] { @"USB\VID_1234&PID_0001\5&1A2B3C4D&0&1" });
+                Pages.Install((0 < controllers.Length) ? controllers : new[] { @"USB\VID_1234&PID_0001&MI_00\6&2B3C4D5E&0&0000" });
             }
         }
 
