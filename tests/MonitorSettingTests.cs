@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using MultiMonitorControler.Control;
 using MultiMonitorControler.Forms;
 using MultiMonitorControler.RegstryAccess;
-using MultiMonitorControler.Unmanaged;
 using Xunit;
 using static MultiMonitorControler.Tests.Pages;
 
@@ -116,10 +115,7 @@ namespace MultiMonitorControler.Tests
             using (var d = new Dialogs(DialogResult.Yes))
             {
                 // A second controller, working as a mouse mapped to the first controller's monitor.
-                string devices = Path.Combine(m.State, "devices");
-                File.AppendAllLines(devices, File.ReadAllLines(devices).Where(l => l.Contains("PID_0001")).Select(l => l
-                    .Replace("PID_0001", "PID_0002").Replace("5&1A2B3C4D&0&1", "5&3C4D5E6F&0&2").Replace("6&2B3C4D5E&0&", "6&4D5E6F70&0&")).ToList());
-                UnmanagedControler.exDevMgrInit();
+                m.AddSecondController();
                 Install(Usb1);
                 Install(Usb2);
                 string reg = Path.Combine(m.State, "mouse.reg");

@@ -53,10 +53,8 @@ namespace MultiMonitorControler.Tests
             using (var m = new TestMachine())
             {
                 // A second controller, on the second monitor.
-                string[] first = m.Lines("devices").Where(l => l.Contains("VID_1234&PID_0001")).ToArray();
-                File.AppendAllLines(Path.Combine(m.State, "devices"), first.Select(l => l.Replace("PID_0001", "PID_0002").Replace("5&1A2B3C4D&0&1", "5&3C4D5E6F&0&2").Replace("6&2B3C4D5E", "6&4D5E6F70")));
+                m.AddSecondController();
                 File.AppendAllText(Path.Combine(m.State, "digimon"), "1\t" + @"HID\VID_1234&PID_0002&MI_00&COL01\7&3C4D5E6F&0&0000" + "\t" + Usb2 + "\n");
-                Unmanaged.UnmanagedControler.exDevMgrInit();
                 PanelInput.Install(Usb, Usb2);
                 var page = Shown<MouseSettingForm>();
                 string mouse2 = PanelInput.MouseName.Replace("PID_0001", "PID_0002");

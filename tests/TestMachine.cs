@@ -47,6 +47,16 @@ namespace MultiMonitorControler.Tests
             return Lines("packets.log").Select(l => l.Split('\t')[1].Substring(0, 10)).ToArray();
         }
 
+        /// <summary>
+        /// Plugs in a second USB touch controller: the seed's, as PID_0002 with its own instance ids.
+        /// </summary>
+        public void AddSecondController()
+        {
+            File.AppendAllLines(Path.Combine(State, "devices"), Lines("devices").Where(l => l.Contains("VID_1234&PID_0001")).Select(l => l
+                .Replace("PID_0001", "PID_0002").Replace("5&1A2B3C4D&0&1", "5&3C4D5E6F&0&2").Replace("6&2B3C4D5E&0&", "6&4D5E6F70&0&")).ToList());
+            UnmanagedControler.exDevMgrInit();
+        }
+
         public void Dispose()
         {
             UnmanagedControler.exDevMgrFinish();

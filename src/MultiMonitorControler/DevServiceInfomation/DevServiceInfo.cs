@@ -6,9 +6,14 @@ namespace MultiMonitorControler.DevServiceInfomation
     class DevServiceInfo
     {
         /// <summary>
-        /// The type byte of a Parts### entry: a raw-input (mouse) part or a touch part.
+        /// The type byte of a Parts### entry, as DriverRegAccessParts.Key_TypeEnum names it: a
+        /// touch part with a monitor, or a raw-input (mouse) part.
         /// </summary>
-        public enum DDA_PARTS_TYPE { DDA_PT_TOUCH = 1, DDA_PT_MOUSE = 4 }
+        public enum DDA_PARTS_TYPE
+        {
+            DDA_PT_TOUCH = (int)DriverRegAccessParts.Key_TypeEnum.MonitorEntry,
+            DDA_PT_MOUSE = (int)DriverRegAccessParts.Key_TypeEnum.TouchEntry
+        }
 
         /// <summary>リストエントリがあったか</summary>
         private bool entryChk = false;
