@@ -83,6 +83,14 @@ namespace MultiMonitorControler.Tests
                 }
                 Assert.Equal(Monitor1, reg.MonitorSymbolEntry);
                 Assert.Equal(2, m.Packets().Length);
+
+                // Saving the mapping says whether every driver took it.
+                var tps = new TPSettingData();
+                tps.UPDATE();
+                var mapping = new Calibration.MonitorMappingMain(1, new[] { Usb }, tps.Count, tps.MakeDisplayList(), tps.MakeMonitorList());
+                mapping.Entry();
+                Assert.True(mapping.Update());
+                mapping.Close();
             }
         }
 

@@ -180,6 +180,46 @@ namespace MultiMonitorControler.Tests
                 Assert.False(Get<Button>(page, "CalibrationConfirmBtn").Enabled);
             }
         }
+
+        [Fact]
+        public void AMonitorWithNoPanelSelectsNoneEvenAfterAnEarlierPanel()
+        {
+            using (new TestMachine())
+            {
+                var control = new Calibration.Control.CalibrationControl();
+                try
+                {
+                    control.PanelNo = 0;
+                    using (var user = new PanelInput.User(p => PanelInput.Key(p, 27)))
+                    {
+                        Assert.False(control.CabStart(@"\\.\DISPLAY9", Usb, PanelInput.TouchName));
+                        Assert.Empty(user.Panels);
+                    }
+                    control.PanelNo = 0;
+                    control.CabConfirmEntry(@"\\.\DISPLAY9", Usb, PanelInput.TouchName);
+                    Assert.Equal(0, control.GetSaveCnt(0));
+                }
+                finally
+                {
+                    control.Close();
+                }
+            }
+        }
+
+        [Fact]
+        public void MarksKeepTheirCentresWithAnOffsetAndTheSameCornerKeepsItsAxes()
+        {
+            var mark = new Calibration.CabInfo.Mark.CalibrationTouchMark(4) { FormW = 1280, FormH = 1024, MarkMode = false };
+            mark.MarkRecEntry();
+            var centres = Enumerable.Range(0, 4).Select(i => mark.GetMarkRec(i)).Select(r => new System.Drawing.PointF(r.X + r.Width / 2, r.Y + r.Height / 2)).ToList();
+            mark.MarkOffset = 10;
+            mark.MarkRecEntry();
+            Assert.Equal(centres, Enumerable.Range(0, 4).Select(i => mark.GetMarkRec(i)).Select(r => new System.Drawing.PointF(r.X + r.Width / 2, r.Y + r.Height / 2)));
+
+            var ideal = new System.Drawing.PointF(1587, 1983);
+            var rotation = new Calibration.CabInfo.PointRotation(0, ideal, new System.Drawing.PointF(1597, 2013), new System.Drawing.SizeF(1280, 1024));
+            Assert.Equal(new System.Drawing.PointF(1597, 2013), rotation.Rotation(0, ideal));
+        }
     }
 
     /// <summary>

@@ -407,7 +407,6 @@ namespace Calibration
         /// <returns></returns>
         public Boolean Reset()
         {
-            // rc is never set to true, so Reset returns false even when the entries were deleted.
             Boolean rc = false;
 
             try
@@ -426,7 +425,8 @@ namespace Calibration
                     drv.DeleteRegEntry("CorrectionOriginal");
                 }
 
-                if (!DevAdjustmentEntryOff())
+                rc = DevAdjustmentEntryOff();
+                if (!rc)
                 {
                     MessageBox.Show(MultiMonitorControler.Properties.Resources.SettingSaveFaild, MultiMonitorControler.Properties.Resources.TITLE_SettingChanged,
                                     MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -799,6 +799,7 @@ namespace Calibration
             catch
             {
                 Trace.WriteLine("CATCH: CalibrationMain::DevInvertedXYEntry()");
+                rv = false;
             }
             return rv;
         }
@@ -832,6 +833,7 @@ namespace Calibration
             catch
             {
                 Trace.WriteLine("CATCH: CalibrationMain::DevRotationEntryChange()");
+                rv = false;
             }
             return rv;
         }

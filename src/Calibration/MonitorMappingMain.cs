@@ -256,6 +256,7 @@ namespace Calibration
 
                 }
 
+                rc = bResult;
                 if (false == bResult)
                 {
                     MessageBox.Show(

@@ -975,9 +975,9 @@ namespace Calibration.CabInfo
                 else if (Properties.Settings.Default.CabSamplingMode == 1)
                 {
                     Diag.Trace.WriteLine("TRACE: MakeSaveRawData() CabSamplingMode Last Only.");
-                    // Mode 1 takes the sample at count minus bottom cut. For example, with count
-                    // 10 and bottom cut 1 that is index 9.
-                    int index = CabRawDB.getRawDataBuffCnt - CabRawDB.getRawDataBuffCutBottom;
+                    // Mode 1 takes the last sample before the bottom cut. For example, with count
+                    // 10 and bottom cut 1 that is index 8.
+                    int index = CabRawDB.getRawDataBuffCnt - CabRawDB.getRawDataBuffCutBottom - 1;
                     var rf = this.CabRawDB.GetSaveRawDataBuff(index);
                     rtn = new PointF((float)rf.x, (float)rf.y);
                 }

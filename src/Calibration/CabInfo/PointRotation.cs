@@ -299,10 +299,10 @@ namespace Calibration.CabInfo
             }
 
             // 比率X,Yを変更
-            if (ret)
+            if (ret && (pType2 != pType))
             {
                 // X and Y trade places here, so a 90-degree corner change swaps the axes and
-                // scales them by the screen ratio.
+                // scales them by the screen ratio; the same corner keeps them.
                 return new PointF(_org.Y * ratef.X, _org.X * ratef.Y);
             }
             // 比率X,Yを変更せず

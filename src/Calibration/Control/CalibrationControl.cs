@@ -554,7 +554,8 @@ namespace Calibration.Control
 			bool ret = false;
 
 			// The last panel whose device name matches, ignoring case, wins. If none matches,
-			// PanelNo keeps its previous value, which is -1 before any match.
+			// PanelNo is -1.
+			PanelNo = -1;
 			for (int i = 0; i < PanelCnt; i++)
 			{
 				if (MultiMonitorControler.Misc.CompareStringToUpper(_displayDevName, PanelList[i].DisplayDevName) == true)
@@ -652,6 +653,7 @@ namespace Calibration.Control
 										string _regKey,
 										string _touctDeviceSymbol)
 		{
+			PanelNo = -1;
 			for(int i = 0; i < PanelCnt; i++)
 			{
 				if(MultiMonitorControler.Misc.CompareStringToUpper(

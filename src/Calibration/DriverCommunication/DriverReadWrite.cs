@@ -206,7 +206,7 @@ namespace Calibration.DriverCommunication
             state = 0;
             try
             {
-                CloseHandle(handle);
+                ret = (IntPtr.Zero != CloseHandle(handle));
             }
             catch
             {

@@ -89,12 +89,12 @@ namespace Calibration.CabInfo.Mark
 			float bottom = top  + (gtsize.Height- draw.Height);
 			if ( 0 != offset )
 			{
-				// A nonzero offset moves every mark inward and shrinks it by offset on each side,
-				// so mark centres do not move.
+				// A nonzero offset shrinks every mark by offset on each side, so mark centres do
+				// not move.
 				left   += (float)offset;
 				top    += (float)offset;
-				right  -= (float)offset;
-				bottom -= (float)offset;
+				right  += (float)offset;
+				bottom += (float)offset;
 				draw.Width  -= (float)offset * 2;
 				draw.Height -= (float)offset * 2;
 			}
@@ -286,6 +286,8 @@ namespace Calibration.CabInfo.Mark
 				Font fnt = new Font(_fontFamily, 14, FontStyle.Regular);
 				// string
 				_g.DrawString(_str, fnt, System.Drawing.Brushes.Black, _recF, sf);
+				fnt.Dispose();
+				sf.Dispose();
 			}
 			catch
 			{

@@ -60,7 +60,7 @@ namespace Calibration.CabInfo.Panel
                 FormX = 0;
                 FormY = 0;
                 FormW = 800;
-                FormW = 600;
+                FormH = 600;
                 this.PanelVisible = false;
                 this.PanelActive = false;
                 this.UserCancel = false;
