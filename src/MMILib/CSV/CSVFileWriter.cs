@@ -97,9 +97,14 @@ namespace MMILib.CSV
                 for(int i = 0; i < properties.Length; i++)
                 {
                     buffer.Append(separator);
-                    // Values are written unquoted and unescaped, and a null property value throws
-                    // here, before the file is opened.
-                    buffer.Append(properties[i].GetValue(entity, null).ToString());
+                    // A null value is written empty. A value holding the separator, a quote or a
+                    // line break is quoted, with its quotes doubled.
+                    string value = Convert.ToString(properties[i].GetValue(entity, null));
+                    if ((value.IndexOf(splitter) >= 0) || (value.IndexOfAny(new char[] { '"', '\r', '\n' }) >= 0))
+                    {
+                        value = "\"" + value.Replace("\"", "\"\"") + "\"";
+                    }
+                    buffer.Append(value);
                     separator = splitter;
                 }
 				
@@ -109,8 +114,8 @@ namespace MMILib.CSV
 			FileStream fs = null;
 			try
 			{
-                // File.Create overwrites an existing file; any write error is caught and not
-                // reported to the caller.
+                // File.Create overwrites an existing file; a write error reaches the caller once
+                // the file is closed.
                 fs = File.Create(path);
                 byte[] bytes = charcterEncoding.GetBytes(buffer.ToString());
 
@@ -119,6 +124,7 @@ namespace MMILib.CSV
             catch(Exception e)
             {
                 e.ToString();
+                throw;
             }
             finally
 			{
