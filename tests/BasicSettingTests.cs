@@ -222,7 +222,7 @@ namespace MultiMonitorControler.Tests
                     Assert.Equal(new AppInfo().getMfdPath, Get<string>(form, "filePath"));
                     Click(form, "ExplorerBtn_Click");
                     // Mono 6.8 starts no handler for a folder: the page then says it cannot open it.
-                    Assert.All(d.Texts, t => Assert.Equal("[] " + Resources.DoesNotExist, t));
+                    Assert.All(d.Texts, t => Assert.Equal("[\"" + new AppInfo().getMfdPath + "\"] " + Resources.DoesNotExist, t));
                 }
                 finally
                 {

@@ -1,3 +1,4 @@
+using System.Linq;
 using MultiMonitorControler.DeviceInfomation;
 using MultiMonitorControler.RegstryAccess;
 using MultiMonitorControler.Unmanaged;
@@ -60,6 +61,40 @@ namespace MultiMonitorControler.Tests
                 Assert.False(check.chkChildDevice());
                 Assert.Equal(22, check.getSaveChildProb(1));
                 Assert.Equal(0, check.getSaveChildSt(1) & 0x8);
+            }
+        }
+
+        [Fact]
+        public void ReselectDropsASelectionPastTheShorterList()
+        {
+            using (var m = new TestMachine())
+            {
+                var box = new System.Windows.Forms.ListBox();
+                var ctl = new DeviceListCtl(box, 0x1300, 0, 0);
+                ctl.Display();
+                box.SelectedIndex = box.Items.Count - 1;
+                System.IO.File.WriteAllLines(System.IO.Path.Combine(m.State, "devices"), m.Lines("devices").Where(l => !l.StartsWith(Com + "\t")));
+                UnmanagedControler.exDevMgrInit();
+                ctl.UpdateReselect();
+                Assert.Equal(-1, box.SelectedIndex);
+            }
+        }
+
+        [Fact]
+        public void RegistryKeepsTheDriverStatusAsANumberAndDeletesTheNamedSubkey()
+        {
+            using (new TestMachine())
+            {
+                var reg = new DriverRegAccess(Usb);
+                Assert.True(reg.CreateKey());
+                var child = new UnmanagedControler.REG_ACCESS { key = reg.RA.key, str = "STATUS" };
+                UnmanagedControler.exCreateRegKey(ref child);
+                reg.StatusDriverEntry = 3;
+                Assert.Equal(3, new DriverRegAccess(Usb).StatusDriverEntry);
+
+                Assert.Equal(0, reg.DeleteRegKey("STATUS"));
+                Assert.True(new DriverRegAccess(Usb).CheckKey());
+                Assert.Equal(-1, new DriverRegAccess(Usb).StatusDriverEntry);
             }
         }
     }

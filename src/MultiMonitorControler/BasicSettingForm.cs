@@ -753,9 +753,8 @@ namespace MultiMonitorControler
             if (true == np.getErrorAccessDenied)
             {
                 string str = "";
-                // Arguments is always empty on this form's call path, so the brackets in these
-                // messages show nothing.
-                str = Resources.UnableToStart + " [" + Arguments + "] ";
+                // The messages name the file, since Arguments is always empty on this form's call path.
+                str = Resources.UnableToStart + " [" + FileName + "] ";
                 MessageBox.Show(str, Resources.TITLE_ConfigurationFileRegistry, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
@@ -763,7 +762,7 @@ namespace MultiMonitorControler
             if (true == np.getErrorFileNotFound)
             {
                 string str = "";
-                str = "[" + Arguments + "] " + Resources.DoesNotExist;
+                str = "[" + FileName + "] " + Resources.DoesNotExist;
                 MessageBox.Show(str, Resources.TITLE_ConfigurationFileRegistry, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
@@ -771,7 +770,7 @@ namespace MultiMonitorControler
             if (true == np.getErrorOther)
             {
                 string str = "";
-                str = Resources.FailedToStart + " [" + Arguments + "] ";
+                str = Resources.FailedToStart + " [" + FileName + "] ";
                 MessageBox.Show(str, Resources.TITLE_ConfigurationFileRegistry, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }

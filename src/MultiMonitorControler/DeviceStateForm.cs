@@ -527,6 +527,7 @@ namespace MultiMonitorControler
                         _sumLogMs = 0;
                     }
                 }
+                p.Dispose();
 
                 flgSuccess = true;
             }
@@ -670,9 +671,9 @@ namespace MultiMonitorControler
                 dlCtl.Update();
             }
 
-            // A ret of 0 reports completion even if the state check timed out. The timeout message
-            // appears only with a nonzero ret.
-            if (ret == 0)
+            // A ret of 0 reports completion unless the state check timed out, which has its own
+            // message whatever ret is.
+            if ((ret == 0) && (timeOut == false))
             {
                 // MESSAGE
                 string _buf = "";

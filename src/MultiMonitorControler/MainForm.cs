@@ -100,16 +100,18 @@ namespace MultiMonitorControler
         // -------
         // デバイスマネージャの初期化
         // -------
-        private void DvrMgrInit()
+        private bool DvrMgrInit()
         {
-            // A nonzero result is treated as a failure and requests closing the form.
+            // A nonzero result is treated as a failure, closes the form and ends start-up.
             if (Unmanaged.UnmanagedControler.exDevMgrInit() != 0)
             {
                 this.Close();
+                return false;
             }
             System.Diagnostics.Trace.WriteLine("TRACE: MainForm::MainForm_Load exDevMgrInit OK");
             DevMgrInitState = true;
             MultiMonitorControler.Unmanaged.UnmanagedControler.exDevMgrParentWindow(this.Handle);
+            return true;
         }
         // -------
         // デバイスマネージャの終了処理
@@ -149,7 +151,7 @@ namespace MultiMonitorControler
                 // デバイスマネージャの初期化
                 // -------
                 System.Diagnostics.Trace.WriteLine("TRACE: MainForm::MainForm_Load() step 3");
-                this.DvrMgrInit();
+                if (false == this.DvrMgrInit()) { return; }
                 System.Diagnostics.Trace.WriteLine("TRACE: MainForm::MainForm_Load() step 4");
 
                 // -------

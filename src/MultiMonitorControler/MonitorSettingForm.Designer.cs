@@ -138,6 +138,7 @@ namespace MultiMonitorControler
 			}
 			catch {
 				Trace.WriteLine("CATCH: MonitorSettingForm::FormShow");
+				return false;
 			}
 			finally {
 				setFormState = false;
@@ -214,7 +215,7 @@ namespace MultiMonitorControler
 						string strMyself  = Display.displayInfos(indexMoni,0).DeviceName;
 						string strOpponent= Display.displayInfos(indexMoni,indexSub).DeviceName;
 						if (Misc.CompareStringToUpper(strMyself, strOpponent) )	{
-							tmpMoniR[indexMoni]=Display.getMoniID(indexMoni,0);
+							tmpMoniR[indexMoni]=Display.getMoniID(indexMoni,indexSub);
 							break;
 						}
 					}
@@ -425,7 +426,10 @@ namespace MultiMonitorControler
 				    
 				    // モニタ番号の文字を描画する
 					System.Drawing.Graphics	obj = e.Graphics;
-					obj.DrawString(s, new System.Drawing.Font(disp.Font.FontFamily, disp.emSize, System.Drawing.FontStyle.Bold), System.Drawing.Brushes.Black, rect, sft);
+					System.Drawing.Font font = new System.Drawing.Font(disp.Font.FontFamily, disp.emSize, System.Drawing.FontStyle.Bold);
+					obj.DrawString(s, font, System.Drawing.Brushes.Black, rect, sft);
+					font.Dispose();
+					sft.Dispose();
 		        }
         	} catch {
 				Trace.WriteLine("CATCH: MonitorSettingForm::onPaint");
@@ -466,7 +470,7 @@ namespace MultiMonitorControler
 						
 						this.frmDispSetting.ShowDialog();						
 						
-						frmSelectView.Hide();
+						frmSelectView.Close();
 					} else {
 						this.frmDispSetting.ShowDialog();						
 					}					

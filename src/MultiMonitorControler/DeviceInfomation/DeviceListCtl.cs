@@ -317,13 +317,13 @@ namespace MultiMonitorControler.DeviceInfomation
 
         /// <summary>
         /// The selection is restored by position, not by instance ID, so after a rebuild or re-sort
-        /// it can land on a different device.
+        /// it can land on a different device; a position past the shorter list leaves none selected.
         /// </summary>
         public void UpdateReselect()
         {
             int resel = this.lbox.SelectedIndex;
             this.Update();
-            this.lbox.SelectedIndex = resel;
+            this.lbox.SelectedIndex = (resel < this.lbox.Items.Count) ? resel : -1;
         }
 
         public bool CheckNotUsed(bool cleanMode)

@@ -96,12 +96,12 @@ namespace MultiMonitorControler.Forms
 
 
         /// <summary>
-        /// Closing is refused while the form is visible, so the close box does nothing. The form
-        /// must be hidden before it can be closed.
+        /// The user's close is refused while the form is visible, so the close box does nothing;
+        /// its owner closing, the application exiting or Windows shutting down still close it.
         /// </summary>
         private void MessageForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (this.Visible)
+            if (this.Visible && (e.CloseReason == CloseReason.UserClosing))
             {
                 e.Cancel = true;
             }

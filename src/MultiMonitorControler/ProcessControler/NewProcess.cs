@@ -105,6 +105,7 @@ namespace MultiMonitorControler.ProcessControler
 
                     }
                 }
+                if (process != null) { process.Dispose(); }
             }
             catch (Win32Exception e)
             {
@@ -226,6 +227,7 @@ namespace MultiMonitorControler.ProcessControler
                     // re-entrantly here.
                     Application.DoEvents();
                 }
+                p.Dispose();
             }
         }
     }

@@ -103,7 +103,7 @@ namespace MultiMonitorControler.RegstryAccess
             {
                 ra.entry = "Port";
                 UnmanagedControler.exGetRegEntryStr(ref ra);
-                string str = ra.str;
+                string str = ra.str ?? "";
                 ra.str = str.Replace('#', '\\');
                 if (0 != ra.result)
                 {
@@ -168,7 +168,7 @@ namespace MultiMonitorControler.RegstryAccess
             get
             {
                 ra_status.entry = "driver";
-                UnmanagedControler.exGetRegEntryStr(ref ra_status);
+                UnmanagedControler.exGetRegEntryVal(ref ra_status);
                 if (0 != ra_status.result)
                 {
                     return -1; // error
@@ -179,7 +179,7 @@ namespace MultiMonitorControler.RegstryAccess
             {
                 ra_status.entry = "driver";
                 ra_status.value = value;
-                UnmanagedControler.exSetRegEntryStr(ref ra_status);
+                UnmanagedControler.exSetRegEntryVal(ref ra_status);
             }
         }
         public int ControllerTypeEntry
@@ -358,11 +358,11 @@ namespace MultiMonitorControler.RegstryAccess
         }
 
         /// <summary>
-        /// Acts on the device key in ra.key. Returns -1 on failure.
+        /// Deletes the subkey keyName of the device key in ra.key. Returns -1 on failure.
         /// </summary>
         public int     DeleteRegKey(string keyName)
         {
-            ra.entry = keyName;
+            ra.str = keyName;
             UnmanagedControler.exDeleteRegKey(ref ra);
             if (0 != ra.result)
             {

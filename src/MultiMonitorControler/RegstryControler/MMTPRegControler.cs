@@ -39,7 +39,9 @@ namespace MultiMonitorControler.RegstryControler
             // The value name is the part of DeviceName after its last backslash plus "_UID1", e.g.
             // "\\.\DISPLAY1" gives "DISPLAY1_UID1". A missing key or value throws.
             String value = dd.DeviceName.Substring(1 + dd.DeviceName.LastIndexOf(@"\")) + "_UID1";
-            return (subkey.GetValue(value).ToString());
+            String uid = subkey.GetValue(value).ToString();
+            subkey.Close();
+            return (uid);
         }
 
         /// <summary>
@@ -69,13 +71,16 @@ namespace MultiMonitorControler.RegstryControler
                 }
                 if (null != linkKey)
                 {
+                    linkKey.Close();
                     targetName = linkName[loop].Substring(3 + linkName[loop].IndexOf(@"UID"), uid.Length);
                     if (uid == targetName)
                     {
+                        key.Close();
                         return (linkName[loop]);
                     }
                 }
             }
+            key.Close();
             return (null);
         }
 
@@ -107,6 +112,7 @@ namespace MultiMonitorControler.RegstryControler
             // as a DWORD.
             key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(TARGET_REG_KEY + @"\" + monitorNumStr);
             key.SetValue(name, p);
+            key.Close();
         }
     }
 }
