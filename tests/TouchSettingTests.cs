@@ -210,11 +210,14 @@ namespace MultiMonitorControler.Tests
         public void MarksKeepTheirCentresWithAnOffsetAndTheSameCornerKeepsItsAxes()
         {
             var mark = new Calibration.CabInfo.Mark.CalibrationTouchMark(4) { FormW = 1280, FormH = 1024, MarkMode = false };
-            mark.MarkRecEntry();
-            var centres = Enumerable.Range(0, 4).Select(i => mark.GetMarkRec(i)).Select(r => new System.Drawing.PointF(r.X + r.Width / 2, r.Y + r.Height / 2)).ToList();
+            Func<List<System.Drawing.PointF>> centres = () =>
+            {
+                mark.MarkRecEntry();
+                return Enumerable.Range(0, 4).Select(i => mark.GetMarkRec(i)).Select(r => new System.Drawing.PointF(r.X + r.Width / 2, r.Y + r.Height / 2)).ToList();
+            };
+            var unshifted = centres();
             mark.MarkOffset = 10;
-            mark.MarkRecEntry();
-            Assert.Equal(centres, Enumerable.Range(0, 4).Select(i => mark.GetMarkRec(i)).Select(r => new System.Drawing.PointF(r.X + r.Width / 2, r.Y + r.Height / 2)));
+            Assert.Equal(unshifted, centres());
 
             var ideal = new System.Drawing.PointF(1587, 1983);
             var rotation = new Calibration.CabInfo.PointRotation(0, ideal, new System.Drawing.PointF(1597, 2013), new System.Drawing.SizeF(1280, 1024));

@@ -753,7 +753,8 @@ namespace MultiMonitorControler
             if (true == np.getErrorAccessDenied)
             {
                 string str = "";
-                // The messages name the file, since Arguments is always empty on this form's call path.
+                // The messages name the file, since Arguments is always empty on this form's call
+                // path.
                 str = Resources.UnableToStart + " [" + FileName + "] ";
                 MessageBox.Show(str, Resources.TITLE_ConfigurationFileRegistry, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
