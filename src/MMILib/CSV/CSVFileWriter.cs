@@ -121,11 +121,6 @@ namespace MMILib.CSV
 
                 fs.Write(bytes, 0, bytes.Length);
             }
-            catch(Exception e)
-            {
-                e.ToString();
-                throw;
-            }
             finally
 			{
                 if(fs != null) fs.Close();
