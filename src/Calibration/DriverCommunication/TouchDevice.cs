@@ -289,9 +289,9 @@ namespace Calibration.DriverCommunication
             changeFlag = 0;
             // Flag bits: 0x01 scan stop, 0x04 adjustment, 0x80 auto output format; for example
             // adjustment alone sends 0x04.
-            changeFlag |= (_scanStop ? (int)0x01 : (int)0x00);
-            changeFlag |= (_adjustment ? (int)0x04 : (int)0x00);
-            changeFlag |= (_autoOutputFormat ? (int)0x80 : (int)0x00);
+            changeFlag |= (_scanStop ? 0x01 : 0x00);
+            changeFlag |= (_adjustment ? 0x04 : 0x00);
+            changeFlag |= (_autoOutputFormat ? 0x80 : 0x00);
 
             Char[] writeData = new Char[driverSize];
             writeData[0] = packetHeader;
@@ -310,8 +310,8 @@ namespace Calibration.DriverCommunication
             int x, y;
             int driverSize;
             // X reversal is bit 0 and Y reversal is bit 1, so both reversed sends 0x03.
-            x = (_rx ? (int)0x01 : (int)0x00);
-            y = (_ry ? (int)0x02 : (int)0x00);
+            x = (_rx ? 0x01 : 0x00);
+            y = (_ry ? 0x02 : 0x00);
             driverSize = driverRW.maxSize;
             Char[] writeData = new Char[driverSize];
             writeData[0] = packetHeader;
@@ -360,7 +360,7 @@ namespace Calibration.DriverCommunication
             writeData[1] = packetCommand;
             writeData[2] = (Char)(2);
             writeData[3] = (char)(14);
-            writeData[4] = (Char)(_mode);
+            writeData[4] = _mode;
             return (SendData(driverSize, writeData));
         }
 
@@ -376,7 +376,7 @@ namespace Calibration.DriverCommunication
             writeData[1] = packetCommand;
             writeData[2] = (Char)(2);
             writeData[3] = (char)(12);
-            writeData[4] = (Char)(id);
+            writeData[4] = id;
             return (SendData(driverSize, writeData));
         }
 
