@@ -216,17 +216,17 @@ namespace Calibration.DriverCommunication
 
                     Trace.WriteLine("TRACE: TouchDevice() list[" + i.ToString() + "] " + ck.getSaveChildInst(i) + "," + dera.GetHardwareID2UsagePage().ToString("X").PadLeft(4, '0') + "," + dera.GetHardwareID2UsageID().ToString("X").PadLeft(4, '0') + "," + dera.GetHardwareID2System());
 
-                    string id, env;
+                    string id, symbolId;
                     id = ck.getSaveChildInst(i);
                     // The instance path becomes an interface symbol by swapping backslashes for
                     // '#', for example "HID\VID_1\5&2" turns into "\\?\HID#VID_1#5&2#" followed by
                     // the GUID.
-                    env = id.Replace("\\", "#");
+                    symbolId = id.Replace("\\", "#");
 
                     // device symbol para 1
                     if (MultiMonitorControler.Misc.CompareStringToUpper(targetCommunicationHwIdUsage, HardwareID2Usage))
                     {
-                        communicationDeviceSymbol = "\\\\?\\" + env + "#" + targetCommunicationGuid;
+                        communicationDeviceSymbol = "\\\\?\\" + symbolId + "#" + targetCommunicationGuid;
                         state = 1;
                         Trace.WriteLine("TRACE: TouchDevice() HIT1=" + communicationDeviceSymbol);
                     }
@@ -235,7 +235,7 @@ namespace Calibration.DriverCommunication
                     {
                         if (MultiMonitorControler.Misc.CompareStringToUpper(targetRawDataHwIdUsage, HardwareID2Usage))
                         {
-                            rawInputDeviceSymbol = "\\\\?\\" + env + "#" + targetRawDataGuid;
+                            rawInputDeviceSymbol = "\\\\?\\" + symbolId + "#" + targetRawDataGuid;
                             Trace.WriteLine("TRACE: TouchDevice() HIT2=" + rawInputDeviceSymbol);
                         }
                     }
@@ -326,7 +326,7 @@ namespace Calibration.DriverCommunication
         {
             // The degrees go little-endian over two bytes; for example 270 (0x010E) sends 0x0E
             // then 0x01. A negative value wraps as ushort.
-            ushort a = (ushort)_deg;
+            ushort degrees = (ushort)_deg;
             int driverSize;
             driverSize = driverRW.maxSize;
             Char[] writeData = new Char[driverSize];
@@ -334,8 +334,8 @@ namespace Calibration.DriverCommunication
             writeData[1] = packetCommand;
             writeData[2] = (Char)3;
             writeData[3] = (Char)10;
-            writeData[4] = (Char)(0xff & a);
-            writeData[5] = (Char)(0xff & (a >> 8));
+            writeData[4] = (Char)(0xff & degrees);
+            writeData[5] = (Char)(0xff & (degrees >> 8));
             return (SendData(driverSize, writeData));
         }
 
