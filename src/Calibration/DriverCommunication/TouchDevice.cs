@@ -5,8 +5,9 @@ using System.Diagnostics;
 namespace Calibration.DriverCommunication
 {
     /// <summary>
-    /// Wraps one touch controller found under a parent display device; every send method needs
-    /// state 1, which is only set when a child device matched the communication usage.
+    /// Wraps one touch controller found under a parent display device; every send method but
+    /// SendChangeMonitorId and SendChangePartsConfig needs state 1, which is only set when a
+    /// child device matched the communication usage.
     /// </summary>
     public class TouchDevice
     {
@@ -53,8 +54,8 @@ namespace Calibration.DriverCommunication
 
         public void Finish()
         {
-            // Once state is 0, every send returns false with detail 9 until a new instance is
-            // built.
+            // Once state is 0, every send that checks state returns false with detail 9 until a
+            // new instance is built.
             if (1 == state)
             {
                 state = 0;
