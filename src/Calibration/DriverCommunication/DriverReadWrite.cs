@@ -249,7 +249,7 @@ namespace Calibration.DriverCommunication
             {
                 IntPtr dwRet;
                 Int32 cnt = READ_WRITE_BUFFER_SIZE;
-                Byte[] dummy = new Byte[cnt];
+                Byte[] writeBuffer = new Byte[cnt];
                 Int32 WritecntRet = 0;
                 String sTraceString = "";
                 for ( Int32 i = 0 ; i < cnt ; i++ )
@@ -257,13 +257,13 @@ namespace Calibration.DriverCommunication
                     if (i < cWriteData.Length)
                     {
                         // The cast keeps only the low 8 bits of each char.
-                        dummy[i] = (byte)cWriteData[i];
+                        writeBuffer[i] = (byte)cWriteData[i];
                     }
                     else
                     {
-                        dummy[i] = 0;
+                        writeBuffer[i] = 0;
                     }
-                    sTraceString += " " + ((int)dummy[i]).ToString("X2");
+                    sTraceString += " " + ((int)writeBuffer[i]).ToString("X2");
                 }
 
                 Trace.WriteLine(@"TRACE: DriverReadWrite::Write() size=0x" + cnt.ToString("X2") + @" data=" + sTraceString);
@@ -271,7 +271,7 @@ namespace Calibration.DriverCommunication
                 // A null overlapped pointer makes this a blocking write.
                 dwRet = WriteFile(
                     handle,
-                    dummy,
+                    writeBuffer,
                     cnt,
                     ref WritecntRet, 
                     (IntPtr)0);
