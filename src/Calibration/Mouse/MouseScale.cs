@@ -67,8 +67,8 @@ namespace Calibration.Mouse
                 double spot_x2 = Math.Ceiling((float)(end_x * bx));
                 double spot_y2 = Math.Ceiling((float)(end_y * by));
                 // Results above the ushort range are clamped to 65535 before the cast.
-                ds[i].right_X = (ushort)(65535 < spot_x2 ? 65535 : spot_x2);
-                ds[i].right_Y = (ushort)(65535 < spot_y2 ? 65535 : spot_y2);
+                ds[i].right_X = (ushort)(ushort.MaxValue < spot_x2 ? ushort.MaxValue : spot_x2);
+                ds[i].right_Y = (ushort)(ushort.MaxValue < spot_y2 ? ushort.MaxValue : spot_y2);
             }
 
             return;
