@@ -1089,18 +1089,18 @@ namespace Calibration.Control
 				list[i].height = (short)PanelList[i].FormH;
 			}
 
-			Calibration.Mouse.MouseScale mspf = new Calibration.Mouse.MouseScale();
+			Calibration.Mouse.MouseScale mouseScale = new Calibration.Mouse.MouseScale();
 			// The maximum values come from panel 0 only; SetMouseMaxWH is not called before this
 			// point, so they hold whatever CalibrationInfo starts with.
-			mspf.Calculation(list, PanelList[0].MouseMaxW, PanelList[0].MouseMaxH);
+			mouseScale.Calculation(list, PanelList[0].MouseMaxW, PanelList[0].MouseMaxH);
 			for (int i = 0; i < PanelCnt; i++)
 			{
-				ushort[] localLBRT = new ushort[4];
-				localLBRT[0] = list[i].reft_X;
-				localLBRT[1] = list[i].reft_Y;
-				localLBRT[2] = list[i].right_X;
-				localLBRT[3] = list[i].right_Y;
-				PanelList[i].MouseScaleLTRB = localLBRT;
+				ushort[] localLTRB = new ushort[4];
+				localLTRB[0] = list[i].reft_X;
+				localLTRB[1] = list[i].reft_Y;
+				localLTRB[2] = list[i].right_X;
+				localLTRB[3] = list[i].right_Y;
+				PanelList[i].MouseScaleLTRB = localLTRB;
 			}
 		}
 
