@@ -23,7 +23,7 @@ namespace Calibration.Control
 		{
 			get
 			{
-				string max = "";
+				string sortKey = "";
 				int x = 0;
 				int y = 0;
 				// The sort key is the screen centre, shifted so that it is never negative.
@@ -33,10 +33,10 @@ namespace Calibration.Control
 
 				// Zero padding to 10 digits makes string order match numeric order. Screens are
 				// ordered by X first, then by Y, left to right and then top to bottom.
-				max += "X" + x.ToString().PadLeft(10, '0');
-				max += "Y" + y.ToString().PadLeft(10, '0');
+				sortKey += "X" + x.ToString().PadLeft(10, '0');
+				sortKey += "Y" + y.ToString().PadLeft(10, '0');
 
-				return max;
+				return sortKey;
 			}
 		}
 
