@@ -103,21 +103,21 @@ namespace Calibration
                 int wRawH = MultiMonitorControler.Properties.Settings.Default.CabRawH;
                 int wMarkX = MultiMonitorControler.Properties.Settings.Default.CabMarkX;
                 int wMarkY = MultiMonitorControler.Properties.Settings.Default.CabMarkY;
-                int wMx = MultiMonitorControler.Properties.Settings.Default.CabMouseW;
-                int wMy = MultiMonitorControler.Properties.Settings.Default.CabMouseH;
-                int wAx=0,wAy=0,wBx=0,wBy=0;
+                int wMouseW = MultiMonitorControler.Properties.Settings.Default.CabMouseW;
+                int wMouseH = MultiMonitorControler.Properties.Settings.Default.CabMouseH;
+                int wAreaX=0,wAreaY=0,wAreaW=0,wAreaH=0;
 
                 // The area limits are read once and the same area is applied to every panel in the
                 // loop below.
-                CabCtl.GetAreaLimit(ref wAx, ref wAy, ref wBx, ref wBy);
+                CabCtl.GetAreaLimit(ref wAreaX, ref wAreaY, ref wAreaW, ref wAreaH);
                 // Every panel gets identical raw, mark, mouse and orientation settings, whichever
                 // panel is later calibrated.
                 for (int i = 0; i < CabCtl.PanelCnt; i++)
                 {
                     CabCtl.SetRawMaxWH(i, wRawW, wRawH);
                     CabCtl.SetRawPointXY(i, wMarkX, wMarkY);
-                    CabCtl.SetMouseMaxWH(i, wMx, wMy);
-                    CabCtl.SetMouseAreaXYWH(i, wAx, wAy, wBx, wBy);
+                    CabCtl.SetMouseMaxWH(i, wMouseW, wMouseH);
+                    CabCtl.SetMouseAreaXYWH(i, wAreaX, wAreaY, wAreaW, wAreaH);
                     CabCtl.SetOrientationMonitor(i, orientationMonitor);
                     CabCtl.SetOrientationDriver(i, orientationDriver);
                 }
@@ -591,11 +591,11 @@ namespace Calibration
                 DriverRegAccessParts drv = new DriverRegAccessParts(regKey, "");
                 // If reading fails, rc stays 0 and the constructor treats the driver as not
                 // rotated.
-                Int32 ww = drv.RotationEntry;
+                Int32 wRotation = drv.RotationEntry;
 
                 // Rotation is stored in degrees; for example 270 / 90 gives orientation 3 and a
                 // negative value gives 0. Any remainder is dropped, so 100 gives 1.
-                rc = (0 > ww) ? 0 : ww / 90;
+                rc = (0 > wRotation) ? 0 : wRotation / 90;
 
                 Trace.WriteLine("TRACE: CalibrationMain::GetRegSettingRotationToOrientation() orientation=" + rc);
             }
