@@ -298,7 +298,7 @@ namespace Calibration
                         // The monitor stored earlier for this device is matched against the
                         // monitor names the panels currently report.
                         string devname = regtouch.MonitorSymbolEntry;
-                        string LastInfo = "";
+                        string MatchedMonitor = "";
                         // This placeholder is used only when no panel matches, and then the
                         // deletion branch runs instead.
                         ushort[] valueArr = new ushort[1];
@@ -308,16 +308,16 @@ namespace Calibration
                             // 登録しているレジストリデータと取得モニター情報を比較し一致すれば、更新
                             if (Misc.CompareStringToUpper(devname, wkDevSymbol))
                             {
-                                LastInfo = MappingCtl.GetMonitorDevName(j);
+                                MatchedMonitor = MappingCtl.GetMonitorDevName(j);
                                 valueArr = MappingCtl.GetMonitorMapping(j);                              
                                 break;
                             }
                         }
 
-                        // An empty LastInfo means no panel reports the stored monitor. The same
-                        // happens when a panel's empty name matched an empty stored symbol. Either
-                        // way the device's entries are deleted.
-                        if (0 < LastInfo.Length)
+                        // An empty MatchedMonitor means no panel reports the stored monitor. The
+                        // same happens when a panel's empty name matched an empty stored symbol.
+                        // Either way the device's entries are deleted.
+                        if (0 < MatchedMonitor.Length)
                         {
                             // レジストリ上に保存されたデータと比較
                             if (regtouch.MonitorMappingCompare(valueArr))
