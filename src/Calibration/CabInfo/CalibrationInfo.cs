@@ -592,19 +592,19 @@ namespace Calibration.CabInfo
             ideal[2] = new PointF((float)_ideal[4], (float)_ideal[5]); // EMT2_XY
             ideal[3] = new PointF((float)_ideal[6], (float)_ideal[7]); // EMT3_XY
 
-            PointF[] taxi = new PointF[4];
-            taxi[0] = new PointF((float)_f[0], (float)_f[1]); // EMT0_XY
-            taxi[1] = new PointF((float)_f[2], (float)_f[3]); // EMT1_XY
-            taxi[2] = new PointF((float)_f[4], (float)_f[5]); // EMT2_XY
-            taxi[3] = new PointF((float)_f[6], (float)_f[7]); // EMT3_XY
+            PointF[] measured = new PointF[4];
+            measured[0] = new PointF((float)_f[0], (float)_f[1]); // EMT0_XY
+            measured[1] = new PointF((float)_f[2], (float)_f[3]); // EMT1_XY
+            measured[2] = new PointF((float)_f[4], (float)_f[5]); // EMT2_XY
+            measured[3] = new PointF((float)_f[6], (float)_f[7]); // EMT3_XY
 
             PointRotation[] rotation = new PointRotation[4];
 
             SizeF size = new SizeF((float)this.FormW, (float)this.FormH);
-            rotation[0] = new PointRotation(0, ideal[0], taxi[0], size);
-            rotation[1] = new PointRotation(1, ideal[1], taxi[1], size);
-            rotation[2] = new PointRotation(2, ideal[2], taxi[2], size);
-            rotation[3] = new PointRotation(3, ideal[3], taxi[3], size);
+            rotation[0] = new PointRotation(0, ideal[0], measured[0], size);
+            rotation[1] = new PointRotation(1, ideal[1], measured[1], size);
+            rotation[2] = new PointRotation(2, ideal[2], measured[2], size);
+            rotation[3] = new PointRotation(3, ideal[3], measured[3], size);
 
             PointF[] rotated = new PointF[4];
             switch (this.OrientationDriver)
@@ -1080,11 +1080,11 @@ namespace Calibration.CabInfo
                 {
                     rangeXY = new PointF((float)Properties.Settings.Default.CabChgIdealRangePX, (float)Properties.Settings.Default.CabChgIdealRangePY);
                 }
-                // lazyXY always holds the longer form side first and the shorter second, whatever
-                // the orientation. For a 600x800 form it is 800x600, so the X scale is 32767/800 ≈
-                // 40.96 raw units per pixel and the Y scale is 32767/600 ≈ 54.6.
-                SizeF lazyXY = new SizeF(((this.FormW > this.FormH) ? this.FormW : this.FormH), ((this.FormW > this.FormH) ? this.FormH : this.FormW));
-                PointF scaleXY = new PointF(((float)this.RawMaxW / lazyXY.Width), ((float)this.RawMaxH / lazyXY.Height));
+                // landscapeWH always holds the longer form side first and the shorter second,
+                // whatever the orientation. For a 600x800 form it is 800x600, so the X scale is
+                // 32767/800 ≈ 40.96 raw units per pixel and the Y scale is 32767/600 ≈ 54.6.
+                SizeF landscapeWH = new SizeF(((this.FormW > this.FormH) ? this.FormW : this.FormH), ((this.FormW > this.FormH) ? this.FormH : this.FormW));
+                PointF scaleXY = new PointF(((float)this.RawMaxW / landscapeWH.Width), ((float)this.RawMaxH / landscapeWH.Height));
                 // With the points scaled to pixels, the range comparison is done in screen pixels
                 // rather than raw units.
                 idealXYL = new PointF((float)(idealXY.X / scaleXY.X), (float)(idealXY.Y / scaleXY.Y));
@@ -1682,27 +1682,27 @@ namespace Calibration.CabInfo
 
         private void DrawMessage(Graphics _g, string _msg, int _mode)
         {
-            SizeF markS = new SizeF((float)((float)CabTouchM.FormW / 2.0f), (float)((float)CabTouchM.FormH / 2.0f));
-            PointF markDrawXY = new PointF();
+            SizeF messageS = new SizeF((float)((float)CabTouchM.FormW / 2.0f), (float)((float)CabTouchM.FormH / 2.0f));
+            PointF messageDrawXY = new PointF();
             if (_mode == 0)
             {
-                markDrawXY.X = (float)((float)CabTouchM.FormW / 2.0f);
-                markDrawXY.Y = (float)((float)CabTouchM.FormH / 2.0f);
-                markDrawXY.X -= (markS.Width / 2.0f);
-                markDrawXY.Y -= (markS.Height / 2.0f);
+                messageDrawXY.X = (float)((float)CabTouchM.FormW / 2.0f);
+                messageDrawXY.Y = (float)((float)CabTouchM.FormH / 2.0f);
+                messageDrawXY.X -= (messageS.Width / 2.0f);
+                messageDrawXY.Y -= (messageS.Height / 2.0f);
                 // Mode 0 puts the half-size text box around the form centre, lifted 40 pixels.
                 // Other modes centre it on the upper quarter line, lowered 40 pixels.
-                markDrawXY.Y -= 40.0f;
+                messageDrawXY.Y -= 40.0f;
             }
             else
             {
-                markDrawXY.X = (float)((float)CabTouchM.FormW / 2.0f);
-                markDrawXY.Y = (float)((float)CabTouchM.FormH / 4.0f);
-                markDrawXY.X -= (markS.Width / 2.0f);
-                markDrawXY.Y -= (markS.Height / 2.0f);
-                markDrawXY.Y += 40.0f;
+                messageDrawXY.X = (float)((float)CabTouchM.FormW / 2.0f);
+                messageDrawXY.Y = (float)((float)CabTouchM.FormH / 4.0f);
+                messageDrawXY.X -= (messageS.Width / 2.0f);
+                messageDrawXY.Y -= (messageS.Height / 2.0f);
+                messageDrawXY.Y += 40.0f;
             }
-            RectangleF messagRec = new RectangleF(markDrawXY, markS);
+            RectangleF messagRec = new RectangleF(messageDrawXY, messageS);
             this.CabTouchM.StringDraw(_g, messagRec, _msg, this.CabPanel.labelFontFamily);
         }
 
@@ -1775,7 +1775,7 @@ namespace Calibration.CabInfo
         private PointF DrawCabCorrectionRectSub(int _no)
         {
             PointF rtn = new PointF(0.0f, 0.0f);
-            int no = OrientationMonitor;
+            int orientation = OrientationMonitor;
             PointF raw = new PointF(0.0f, 0.0f);
             // In confirm mode the stored results are drawn; otherwise the values set directly
             // through SetDirectSaveRawData are drawn.
@@ -1788,7 +1788,7 @@ namespace Calibration.CabInfo
                 raw.X = CabSave.GetDirectSaveRawDataX(_no);
                 raw.Y = CabSave.GetDirectSaveRawDataY(_no);
             }
-            switch (no)
+            switch (orientation)
             {
                 case 0: // 0:normal.
                     rtn.X = (float)(raw.X / (float)(RawMaxW / FormW));
@@ -1828,7 +1828,7 @@ namespace Calibration.CabInfo
         private void DrawCabTouchPoint(Graphics _g, int _no)
         {
             RectangleF mark = CabTouchM.GetMarkRec(_no);
-            int no = OrientationMonitor;
+            int orientation = OrientationMonitor;
             PointF raw = new PointF(0.0f, 0.0f);
             if (true == ConfirmMode)
             {
@@ -1839,7 +1839,7 @@ namespace Calibration.CabInfo
                 raw.X = CabSave.GetDirectSaveRawDataX(_no);
                 raw.Y = CabSave.GetDirectSaveRawDataY(_no);
             }
-            switch (no)
+            switch (orientation)
             {
                 case 0: // 0:normal.
                     mark.X = (float)(raw.X / (float)(RawMaxW / FormW));
@@ -1867,7 +1867,7 @@ namespace Calibration.CabInfo
             mark.X -= (mark.Width / 2.0f);
             mark.Y -= (mark.Height / 2.0f);
             Diag.Trace.WriteLine(
-                "TRACE: DrawCabTouchPoint() om=" + no.ToString()
+                "TRACE: DrawCabTouchPoint() om=" + orientation.ToString()
                 + " no." + _no.ToString()
                 + " raw x,y= " + raw.X.ToString("F3").PadLeft(9, ' ') + "," + raw.Y.ToString("F3").PadLeft(9, ' ')
                 + " (pixel x,y,w,h)= " + mark.X.ToString("F3").PadLeft(9, ' ') + "," + mark.Y.ToString("F3").PadLeft(9, ' ')
