@@ -7,6 +7,7 @@ namespace Calibration.CabInfo
 
     using MultiMonitorControler;
     using Diag = System.Diagnostics;
+    using Keys = System.Windows.Forms.Keys;
     using Properties = MultiMonitorControler.Properties;
 
     internal class CalibrationInfo
@@ -1567,17 +1568,17 @@ namespace Calibration.CabInfo
             }
             switch (_e.VKey)
             {
-                case 13:
+                case (int)Keys.Return:
                     Diag.Trace.WriteLine("RAW_INPUT: $$$$$ KEY Enter (MappingMode) $$$$$");
                     FormNext = true;                // パネルイベント完了要求 
                     this.PanelActive = false;       // パネルイベントを無効化
                     break;
-                case 27:
+                case (int)Keys.Escape:
                     Diag.Trace.WriteLine("RAW_INPUT: $$$$$ KEY ESC (MappingMode) $$$$$");
                     UserCancel = true;              // ユーザー中止要求
                     this.PanelActive = false;       // パネルイベントを無効化
                     break;
-                case 32:
+                case (int)Keys.Space:
                     Diag.Trace.WriteLine("RAW_INPUT: $$$$$ KEY SPACE (MappingMode) $$$$$");
                     break;
                 default:
@@ -1594,12 +1595,12 @@ namespace Calibration.CabInfo
             }
             switch (_e.VKey)
             {
-                case 13:
+                case (int)Keys.Return:
                     Diag.Trace.WriteLine("RAW_INPUT: $$$$$ KEY Enter (ConfirmTouchPointImage) $$$$$");
                     FormNext = true;                // パネルイベント完了要求 
                     this.PanelActive = false;       // パネルイベントを無効化
                     break;
-                case 27:
+                case (int)Keys.Escape:
                     // Esc and Space act only in confirm mode; otherwise they are traced and
                     // ignored.
                     if (false != ConfirmMode)
@@ -1613,7 +1614,7 @@ namespace Calibration.CabInfo
                         Diag.Trace.WriteLine("RAW_INPUT: $$$$$ KEY ESC (ConfirmTouchPointImage) ConfirmMode=false $$$$$");
                     }
                     break;
-                case 32:
+                case (int)Keys.Space:
                     if (false != ConfirmMode)
                     {
                         Diag.Trace.WriteLine("RAW_INPUT: $$$$$ KEY SPACE (ConfirmTouchPointImage) $$$$$");
@@ -1639,17 +1640,17 @@ namespace Calibration.CabInfo
             }
             switch (_e.VKey)
             {
-                case 13:
+                case (int)Keys.Return:
                     Diag.Trace.WriteLine("RAW_INPUT: $$$$$ KEY Enter (Calibration) $$$$$");
                     break;
-                case 27:
+                case (int)Keys.Escape:
                     Diag.Trace.WriteLine("RAW_INPUT: $$$$$ KEY ESC (Calibration) $$$$$");
                     // Clearing MarkNo before cancelling stops any further touch from being stored.
                     MarkNoClear();
                     UserCancel = true;              // ユーザー中止要求
                     this.PanelActive = false;       // パネルイベントを無効化
                     break;
-                case 32:
+                case (int)Keys.Space:
                     Diag.Trace.WriteLine("RAW_INPUT: $$$$$ KEY SPACE (Calibration) $$$$$");
                     break;
                 default:
@@ -1988,9 +1989,9 @@ namespace Calibration.CabInfo
                 if (true == EVBusy)
                 {
                     Diag.Trace.WriteLine("TRACE: CommonDummyRawInputKeyboard() save _vkey=0x" + _vkey.ToString("x"));
-                    EVCntUserNext += (13 == _vkey) ? 1 : 0;
-                    EVCntUserCancel += (27 == _vkey) ? 1 : 0;
-                    EVCntUserReset += (32 == _vkey) ? 1 : 0;
+                    EVCntUserNext += ((int)Keys.Return == _vkey) ? 1 : 0;
+                    EVCntUserCancel += ((int)Keys.Escape == _vkey) ? 1 : 0;
+                    EVCntUserReset += ((int)Keys.Space == _vkey) ? 1 : 0;
                 }
                 else
                 {
@@ -2014,19 +2015,19 @@ namespace Calibration.CabInfo
             {
                 Diag.Trace.WriteLine("TRACE: DummyRawInputKeyboardCall() call _vkey=0x0d");
                 EVCntUserNext = 0;
-                this.DummyRawInputKeyboard(_sender, 13);
+                this.DummyRawInputKeyboard(_sender, (int)Keys.Return);
             }
             if (0 < EVCntUserCancel)
             {
                 Diag.Trace.WriteLine("TRACE: DummyRawInputKeyboardCall() call _vkey=0x1b");
                 EVCntUserCancel = 0;
-                this.DummyRawInputKeyboard(_sender, 27);
+                this.DummyRawInputKeyboard(_sender, (int)Keys.Escape);
             }
             if (0 < EVCntUserReset)
             {
                 Diag.Trace.WriteLine("TRACE: DummyRawInputKeyboardCall() call _vkey=0x20");
                 EVCntUserReset = 0;
-                this.DummyRawInputKeyboard(_sender, 32);
+                this.DummyRawInputKeyboard(_sender, (int)Keys.Space);
             }
         }
 
@@ -2175,17 +2176,17 @@ namespace Calibration.CabInfo
 
         public void OnUserNext(object _sender, EventArgs _e)
         {
-            CommonDummyRawInputKeyboard(_sender, 13); // VK_RETURN;
+            CommonDummyRawInputKeyboard(_sender, (int)Keys.Return); // VK_RETURN;
         }
 
         public void OnUserCancel(object _sender, EventArgs _e)
         {
-            CommonDummyRawInputKeyboard(_sender, 27); // VK_ESCAPE;
+            CommonDummyRawInputKeyboard(_sender, (int)Keys.Escape); // VK_ESCAPE;
         }
 
         public void OnUserReset(object _sender, EventArgs _e)
         {
-            CommonDummyRawInputKeyboard(_sender, 32); // VK_SPACE;
+            CommonDummyRawInputKeyboard(_sender, (int)Keys.Space); // VK_SPACE;
         }
         #endregion
     }
