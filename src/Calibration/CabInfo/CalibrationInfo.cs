@@ -1001,8 +1001,8 @@ namespace Calibration.CabInfo
                     {
                         var rf = this.CabRawDB.GetSaveRawDataBuff(index);
                         xyWork[j] = new PointF((float)rf.x, (float)rf.y);
-                        xTotal += (float)xyWork[j].X;
-                        yTotal += (float)xyWork[j].Y;
+                        xTotal += xyWork[j].X;
+                        yTotal += xyWork[j].Y;
                         //
                         if (j == 0)
                         {
@@ -1085,11 +1085,11 @@ namespace Calibration.CabInfo
                 // whatever the orientation. For a 600x800 form it is 800x600, so the X scale is
                 // 32767/800 ≈ 40.96 raw units per pixel and the Y scale is 32767/600 ≈ 54.6.
                 SizeF landscapeWH = new SizeF(((this.FormW > this.FormH) ? this.FormW : this.FormH), ((this.FormW > this.FormH) ? this.FormH : this.FormW));
-                PointF scaleXY = new PointF(((float)this.RawMaxW / landscapeWH.Width), ((float)this.RawMaxH / landscapeWH.Height));
+                PointF scaleXY = new PointF((this.RawMaxW / landscapeWH.Width), (this.RawMaxH / landscapeWH.Height));
                 // With the points scaled to pixels, the range comparison is done in screen pixels
                 // rather than raw units.
-                idealXYL = new PointF((float)(idealXY.X / scaleXY.X), (float)(idealXY.Y / scaleXY.Y));
-                rawXYL = new PointF((float)(_rawXY.X / scaleXY.X), (float)(_rawXY.Y / scaleXY.Y));
+                idealXYL = new PointF(idealXY.X / scaleXY.X, idealXY.Y / scaleXY.Y);
+                rawXYL = new PointF(_rawXY.X / scaleXY.X, _rawXY.Y / scaleXY.Y);
             }
             else
             {
@@ -1339,8 +1339,8 @@ namespace Calibration.CabInfo
                 // Absolute mouse input is scaled from the 0..MouseMax range onto the mouse area in
                 // pixels, then offset by the area origin. For example, with MouseMaxW 65535 and
                 // MouseAreaW 1920, an input of 32767 maps to about 960, plus MouseAreaX.
-                float scX = (float)(_mX / ((float)MouseMaxW / (float)MouseAreaW));
-                float scY = (float)(_mY / ((float)MouseMaxH / (float)MouseAreaH));
+                float scX = _mX / ((float)MouseMaxW / (float)MouseAreaW);
+                float scY = _mY / ((float)MouseMaxH / (float)MouseAreaH);
                 _scX = (scX + (float)MouseAreaX);
                 _scY = (scY + (float)MouseAreaY);
                 // The edges count as inside; only points strictly outside the form bounds fail.
@@ -1683,12 +1683,12 @@ namespace Calibration.CabInfo
 
         private void DrawMessage(Graphics _g, string _msg, int _mode)
         {
-            SizeF messageS = new SizeF((float)((float)CabTouchM.FormW / 2.0f), (float)((float)CabTouchM.FormH / 2.0f));
+            SizeF messageS = new SizeF((float)CabTouchM.FormW / 2.0f, (float)CabTouchM.FormH / 2.0f);
             PointF messageDrawXY = new PointF();
             if (_mode == 0)
             {
-                messageDrawXY.X = (float)((float)CabTouchM.FormW / 2.0f);
-                messageDrawXY.Y = (float)((float)CabTouchM.FormH / 2.0f);
+                messageDrawXY.X = (float)CabTouchM.FormW / 2.0f;
+                messageDrawXY.Y = (float)CabTouchM.FormH / 2.0f;
                 messageDrawXY.X -= (messageS.Width / 2.0f);
                 messageDrawXY.Y -= (messageS.Height / 2.0f);
                 // Mode 0 puts the half-size text box around the form centre, lifted 40 pixels.
@@ -1697,8 +1697,8 @@ namespace Calibration.CabInfo
             }
             else
             {
-                messageDrawXY.X = (float)((float)CabTouchM.FormW / 2.0f);
-                messageDrawXY.Y = (float)((float)CabTouchM.FormH / 4.0f);
+                messageDrawXY.X = (float)CabTouchM.FormW / 2.0f;
+                messageDrawXY.Y = (float)CabTouchM.FormH / 4.0f;
                 messageDrawXY.X -= (messageS.Width / 2.0f);
                 messageDrawXY.Y -= (messageS.Height / 2.0f);
                 messageDrawXY.Y += 40.0f;
@@ -1709,14 +1709,14 @@ namespace Calibration.CabInfo
 
         private void DrawCabInfo(Graphics _g)
         {
-            PointF monitorCenter = new PointF((float)((float)CabTouchM.FormW / 2.0f), (float)((float)CabTouchM.FormH / 2.0f));
+            PointF monitorCenter = new PointF((float)CabTouchM.FormW / 2.0f, (float)CabTouchM.FormH / 2.0f);
             CabTouchM.MonitorCenterMarkDraw(_g, monitorCenter);
             //
             RectangleF tLirec = new RectangleF();
             // Guide lines pass through the centre of mark 0 and the point at the same distance
             // from the opposite edges, spanning the whole form.
-            tLirec.X = CabTouchM.GetMarkRec(0).X + (float)((float)CabTouchM.GetMarkRec(0).Width / 2.0f);
-            tLirec.Y = CabTouchM.GetMarkRec(0).Y + (float)((float)CabTouchM.GetMarkRec(0).Height / 2.0f);
+            tLirec.X = CabTouchM.GetMarkRec(0).X + CabTouchM.GetMarkRec(0).Width / 2.0f;
+            tLirec.Y = CabTouchM.GetMarkRec(0).Y + CabTouchM.GetMarkRec(0).Height / 2.0f;
             tLirec.Width = (CabTouchM.FormW - CabTouchM.GetMarkRec(0).Width);
             tLirec.Height = (CabTouchM.FormH - CabTouchM.GetMarkRec(0).Height);
             {
@@ -1792,27 +1792,27 @@ namespace Calibration.CabInfo
             switch (orientation)
             {
                 case 0: // 0:normal.
-                    rtn.X = (float)(raw.X / (float)(RawMaxW / FormW));
-                    rtn.Y = (float)(raw.Y / (float)(RawMaxH / FormH));
+                    rtn.X = raw.X / (float)(RawMaxW / FormW);
+                    rtn.Y = raw.Y / (float)(RawMaxH / FormH);
                     break;
                 case 1: // 90:right.
                     // The inverse of the driver rotation is used to place saved raw points back on
                     // screen. The same formula is used for the red lines and for the touch marks,
                     // so they line up.
-                    rtn.X = (float)((RawMaxH - raw.Y) / (float)(RawMaxW / FormW));
-                    rtn.Y = (float)(raw.X / (float)(RawMaxH / FormH));
+                    rtn.X = (RawMaxH - raw.Y) / (float)(RawMaxW / FormW);
+                    rtn.Y = raw.X / (float)(RawMaxH / FormH);
                     break;
                 case 2: // 180:inverted
-                    rtn.X = (float)((RawMaxW - raw.X) / (float)(RawMaxW / FormW));
-                    rtn.Y = (float)((RawMaxH - raw.Y) / (float)(RawMaxH / FormH));
+                    rtn.X = (RawMaxW - raw.X) / (float)(RawMaxW / FormW);
+                    rtn.Y = (RawMaxH - raw.Y) / (float)(RawMaxH / FormH);
                     break;
                 case 3: // 270:left.
-                    rtn.X = (float)(raw.Y / (float)(RawMaxW / FormW));
-                    rtn.Y = (float)((RawMaxW - raw.X) / (float)(RawMaxH / FormH));
+                    rtn.X = raw.Y / (float)(RawMaxW / FormW);
+                    rtn.Y = (RawMaxW - raw.X) / (float)(RawMaxH / FormH);
                     break;
                 default:
-                    rtn.X = (float)(raw.X / (float)(RawMaxW / FormW));
-                    rtn.Y = (float)(raw.Y / (float)(RawMaxH / FormH));
+                    rtn.X = raw.X / (float)(RawMaxW / FormW);
+                    rtn.Y = raw.Y / (float)(RawMaxH / FormH);
                     break;
             }
             return rtn;
@@ -1843,24 +1843,24 @@ namespace Calibration.CabInfo
             switch (orientation)
             {
                 case 0: // 0:normal.
-                    mark.X = (float)(raw.X / (float)(RawMaxW / FormW));
-                    mark.Y = (float)(raw.Y / (float)(RawMaxH / FormH));
+                    mark.X = raw.X / (float)(RawMaxW / FormW);
+                    mark.Y = raw.Y / (float)(RawMaxH / FormH);
                     break;
                 case 1: // 90:right.
-                    mark.X = (float)((RawMaxH - raw.Y) / (float)(RawMaxW / FormW));
-                    mark.Y = (float)(raw.X / (float)(RawMaxH / FormH));
+                    mark.X = (RawMaxH - raw.Y) / (float)(RawMaxW / FormW);
+                    mark.Y = raw.X / (float)(RawMaxH / FormH);
                     break;
                 case 2: // 180:inverted
-                    mark.X = (float)((RawMaxW - raw.X) / (float)(RawMaxW / FormW));
-                    mark.Y = (float)((RawMaxH - raw.Y) / (float)(RawMaxH / FormH));
+                    mark.X = (RawMaxW - raw.X) / (float)(RawMaxW / FormW);
+                    mark.Y = (RawMaxH - raw.Y) / (float)(RawMaxH / FormH);
                     break;
                 case 3: // 270:left.
-                    mark.X = (float)(raw.Y / (float)(RawMaxW / FormW));
-                    mark.Y = (float)((RawMaxW - raw.X) / (float)(RawMaxH / FormH));
+                    mark.X = raw.Y / (float)(RawMaxW / FormW);
+                    mark.Y = (RawMaxW - raw.X) / (float)(RawMaxH / FormH);
                     break;
                 default:
-                    mark.X = (float)(raw.X / (float)(RawMaxW / FormW));
-                    mark.Y = (float)(raw.Y / (float)(RawMaxH / FormH));
+                    mark.X = raw.X / (float)(RawMaxW / FormW);
+                    mark.Y = raw.Y / (float)(RawMaxH / FormH);
                     break;
             }
             // The computed point is the centre; the rectangle is shifted so the cross is drawn

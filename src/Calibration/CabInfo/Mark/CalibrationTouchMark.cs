@@ -91,12 +91,12 @@ namespace Calibration.CabInfo.Mark
 			{
 				// A nonzero offset shrinks every mark by offset on each side, so mark centres do
 				// not move.
-				left   += (float)offset;
-				top    += (float)offset;
-				right  += (float)offset;
-				bottom += (float)offset;
-				draw.Width  -= (float)offset * 2;
-				draw.Height -= (float)offset * 2;
+				left   += offset;
+				top    += offset;
+				right  += offset;
+				bottom += offset;
+				draw.Width  -= offset * 2;
+				draw.Height -= offset * 2;
 			}
             // mark[0] == No.1
 			int mark_index = 0;
