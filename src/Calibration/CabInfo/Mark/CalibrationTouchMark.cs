@@ -177,8 +177,7 @@ namespace Calibration.CabInfo.Mark
 				float capCenterY = rcP.Y + rcP.Height /2;
 				float gtCenterX = 0;
 				float gtCenterY = 0;
-				int no = _no;
-				switch(no)
+				switch(_no)
 				{
 				// 左上
 				case 0:

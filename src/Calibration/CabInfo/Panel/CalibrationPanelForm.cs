@@ -540,8 +540,7 @@ namespace Calibration.CabInfo.Panel
             EventHandler<EventArgs> raiseEvent = EVH_UserNext;
             if (raiseEvent != null)
             {
-                EventArgs eventArgs = e;
-                raiseEvent(this, eventArgs);
+                raiseEvent(this, e);
             }
         }
 
@@ -550,8 +549,7 @@ namespace Calibration.CabInfo.Panel
             EventHandler<EventArgs> raiseEvent = EVH_UserCancel;
             if (raiseEvent != null)
             {
-                EventArgs eventArgs = e;
-                raiseEvent(this, eventArgs);
+                raiseEvent(this, e);
             }
         }
 
@@ -560,8 +558,7 @@ namespace Calibration.CabInfo.Panel
             EventHandler<EventArgs> raiseEvent = EVH_UserReset;
             if (raiseEvent != null)
             {
-                EventArgs eventArgs = e;
-                raiseEvent(this, eventArgs);
+                raiseEvent(this, e);
             }
         }
 
