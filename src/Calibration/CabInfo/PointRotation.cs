@@ -363,7 +363,7 @@ namespace Calibration.CabInfo
         private int GetPositionTypes(int _pno)
         {
             // Any number that is not one of the four corner values maps to the left-top type 0.
-            int ret = 0;
+            int ret = PositionTypes.POSITION_LEFT_TOP;
             switch (_pno)
             {
                 case PositionTypes.POSITION_LEFT_TOP:
