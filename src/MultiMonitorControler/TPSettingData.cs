@@ -175,7 +175,7 @@ namespace MultiMonitorControler
         {
             // DeviceListCtlを取得
             // ここでモニタ情報とTP情報は独立します
-            DeviceListCtl _devMain = new DeviceListCtl(null, 8192, 1, Settings.Default.StateListSortType);
+            DeviceListCtl _devMain = new DeviceListCtl(null, DeviceInfoTypes.DRIVERS_TO_STATUS_LIST, DeviceListTypes.DEVICE_LIST, Settings.Default.StateListSortType);
             int _DevNum = _devMain.GetEntryListNum();
 
             DevServiceList _DsaMain = new DevServiceList();
@@ -229,7 +229,7 @@ namespace MultiMonitorControler
             }
 
             // デバイス情報
-            DeviceListCtl _DevMain = new DeviceListCtl(null, 8192, 1, Settings.Default.StateListSortType);
+            DeviceListCtl _DevMain = new DeviceListCtl(null, DeviceInfoTypes.DRIVERS_TO_STATUS_LIST, DeviceListTypes.DEVICE_LIST, Settings.Default.StateListSortType);
             int _DevNum = _DevMain.GetEntryListNum();
 
             if (_bWDDM)
