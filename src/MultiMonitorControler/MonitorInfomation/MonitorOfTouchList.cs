@@ -52,7 +52,7 @@ namespace MultiMonitorControler.MonitorInfomation
             {
                 result = Unmanaged.UnmanagedControler.exGetMonitorDriverType();
                 // XDDMドライバ
-                if (0 == result)
+                if (Unmanaged.UnmanagedControler.emMultiMonitorMethodWITHoutAPI.emMMM_XDDM == result)
                 {
                     winMoniNum = Unmanaged.UnmanagedControler.exGetMonitorNumOfXDDM();
                 }
@@ -107,8 +107,8 @@ namespace MultiMonitorControler.MonitorInfomation
                     // exGetDigimonLink.
                     chkRegKeyargs = new int[] 
                     {
-                        1,
-                        4
+                        (int)RegstryAccess.DriverRegAccessParts.Key_TypeEnum.MonitorEntry,
+                        (int)RegstryAccess.DriverRegAccessParts.Key_TypeEnum.TouchEntry
                      };
 
                     // 親parのタイプを調べる
@@ -116,7 +116,7 @@ namespace MultiMonitorControler.MonitorInfomation
                     partsType = reg.FindPartsType(chkRegKeyargs);
 
                     // RawInputモードのRegKeyを取得する
-                    if (4 == partsType)
+                    if ((int)RegstryAccess.DriverRegAccessParts.Key_TypeEnum.TouchEntry == partsType)
                     {
                         // MonitorInst
                         digi.monitorInst = reg.SymbolToInst(reg.MonitorSymbolEntry);
