@@ -551,14 +551,14 @@ namespace MultiMonitorControler.RegstryAccess
             int regFileChangeMode = Settings.Default.RegFileChangeMode;
             switch (regFileChangeMode)
             {
-                case 0:
+                case (int)EMethod_RegFileChangeMode.SystemDrive:
                     {
                         // thread from wait
                         NewProcess np = new NewProcess("reg", "import " + fname, true, null, null, null);
                     }
                     break;
 
-                case 1:
+                case (int)EMethod_RegFileChangeMode.SystemDriveWaitUser:
                     {
                         // thread sleep wait
                         NewProcess np = new NewProcess("reg", "import " + fname, true, null, null, null);
@@ -567,7 +567,7 @@ namespace MultiMonitorControler.RegstryAccess
                     }
                     break;
 
-                case 2:
+                case (int)EMethod_RegFileChangeMode.BatchCommand:
                     {
                         string fname2 = tarFile.getFullName + ".bat";
                         // cmd bat return wait
