@@ -351,7 +351,7 @@ namespace MultiMonitorControler
                                     Trace.WriteLine("TRACE: Monitor Digimon Link Entry Step 4-2");
 
                                     // RAWデータに登録。
-                                    RawDisplayList.Add(new DisplayData(idxMoni + 1, (int)_partsType, _strRawDevInst, dsaArr[idxDsa]));
+                                    RawDisplayList.Add(new DisplayData(idxMoni + 1, _partsType, _strRawDevInst, dsaArr[idxDsa]));
                                     ((DisplayData)RawDisplayList[RawDisplayList.Count - 1]).SetTouchInst(_strRawDevInst);
                                     ((DisplayData)RawDisplayList[RawDisplayList.Count - 1]).SetTouchSymbol(_strRawDevSym);
                                     ((DisplayData)RawDisplayList[RawDisplayList.Count - 1]).SetTouchCount(1);
@@ -367,7 +367,7 @@ namespace MultiMonitorControler
                                 Trace.WriteLine("TRACE: Monitor Digimon Link Entry Step 5");
 
                                 // RAWデータに登録。
-                                RawDisplayList.Add(new DisplayData(idxMoni + 1, (int)_partsType, "", dsaArr[idxDsa]));
+                                RawDisplayList.Add(new DisplayData(idxMoni + 1, _partsType, "", dsaArr[idxDsa]));
                                 dsaEntry[idxDsa] = true;
                                 ddEntry[idxMoni] = true;
                                 Trace.WriteLine("TRACE:  DevServiceInfo[" + idxDsa.ToString() + "] DisplayData[" + idxMoni.ToString() + "] DISPLAY=" + ddArr[idxMoni].getDeviceName + " Touch Parts");
@@ -413,7 +413,7 @@ namespace MultiMonitorControler
                         // the entry is dropped unless the mouse value is 0.
                         if (0 < _strTar.Length)
                         {
-                            for (idxMoni = 0; idxMoni < (int)numMonitor; idxMoni++)
+                            for (idxMoni = 0; idxMoni < numMonitor; idxMoni++)
                             {
                                 // マルチモニタが登録済みのものを探す。
                                 string _strDigiMoniSym = ddArr[idxMoni].digimonInfos.monitorSymbol;
@@ -468,7 +468,7 @@ namespace MultiMonitorControler
                                 Trace.WriteLine("TRACE: Monitor Mouse Mapping Link Entry Step 6");
 
                                 // RAWリストに登録。
-                                RawDisplayList.Add(new DisplayData(idxMoni + 1, (int)_partsType, _strRawDevInst, dsaArr[idxDsa]));
+                                RawDisplayList.Add(new DisplayData(idxMoni + 1, _partsType, _strRawDevInst, dsaArr[idxDsa]));
                                 ((DisplayData)RawDisplayList[RawDisplayList.Count - 1]).SetTouchInst(_strRawDevInst);
                                 ((DisplayData)RawDisplayList[RawDisplayList.Count - 1]).SetTouchSymbol(_strRawDevSym);
                                 ((DisplayData)RawDisplayList[RawDisplayList.Count - 1]).SetTouchCount(1);
@@ -618,7 +618,7 @@ namespace MultiMonitorControler
                                                     string _strRawDevSym = _TpDevMain.rawInputDeviceSymbol;
 
                                                     // RAWリストに登録。
-                                                    RawDisplayList.Add(new DisplayData(idxUsed + 1, (int)_partsType, _strRawDevInst, dsaArr[idxDsa]));
+                                                    RawDisplayList.Add(new DisplayData(idxUsed + 1, _partsType, _strRawDevInst, dsaArr[idxDsa]));
                                                     ((DisplayData)RawDisplayList[RawDisplayList.Count - 1]).SetTouchInst(_strRawDevInst);
                                                     ((DisplayData)RawDisplayList[RawDisplayList.Count - 1]).SetTouchSymbol(_strRawDevSym);
                                                     ((DisplayData)RawDisplayList[RawDisplayList.Count - 1]).SetTouchCount(1);
