@@ -122,8 +122,7 @@ namespace MultiMonitorControler
         {
             if (true == RegEntryTargetCheck(strLine))
             {
-                string nofit = "";
-                return (nofit);
+                return ("");
             }
 
             if (true == RegEntryCheck(strLine, "[HKEY_"))
@@ -152,8 +151,7 @@ namespace MultiMonitorControler
         {
             if (true == RegEntryTargetCheck(strLine))
             {
-                string nofit = "";
-                return (nofit);
+                return ("");
             }
 
             if (true == RegEntryCheck(strLine, "[HKEY_"))

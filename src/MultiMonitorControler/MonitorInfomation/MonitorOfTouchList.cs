@@ -224,9 +224,7 @@ namespace MultiMonitorControler.MonitorInfomation
         public MonitorState getMonitorState(int index)
         {
             // A new MonitorState is built from the stored flags on each call.
-            MonitorState MoniState = new MonitorState(((MonitorInfo)(motiArr[index])).getStateFlags);
-
-            return (MoniState);
+            return (new MonitorState(((MonitorInfo)(motiArr[index])).getStateFlags));
         }
         public string getPhysicalName(int index)
         {

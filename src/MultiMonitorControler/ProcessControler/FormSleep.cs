@@ -150,8 +150,6 @@ namespace MultiMonitorControler.ProcessControler
         // YYYY/MM/DD HH:MM:SS.FFF
         private int GetDifferMs(string startTime, string endTime)
         {
-            int _buf = 0;
-
             DateTime _start = DateTime.Parse(startTime);
             DateTime _end = DateTime.Parse(endTime);
 
@@ -177,9 +175,7 @@ namespace MultiMonitorControler.ProcessControler
                 return 0;
             }
 
-            _buf = _ee_millsec - _ss_millsec;
-
-            return _buf;
+            return _ee_millsec - _ss_millsec;
         }
 
         /// <summary>

@@ -113,8 +113,7 @@ namespace MultiMonitorControler.RegstryAccess
             }
             set
             {
-                string str = value;
-                ra.str = str.Replace('\\', '#');
+                ra.str = value.Replace('\\', '#');
                 ra.entry = "Port";
                 UnmanagedControler.exSetRegEntryStr(ref ra);
             }
@@ -517,8 +516,7 @@ namespace MultiMonitorControler.RegstryAccess
         {
             if (RegEntryTargetCheck(strLine))
             {
-                string ret = "";
-                return ret;
+                return "";
             }
             if (RegEntryCheck(strLine, "[HKEY_"))   // LOCAL_MACHINE\SYSTEM\CurrentControlSet\Services\MultiFunctionDriver\Parameters\Device\Default][Default]
             {
