@@ -117,13 +117,13 @@ namespace MultiMonitorControler
             }
             else
             {
-                string[] tmp = new string[Count];
+                string[] names = new string[Count];
                 for (int c = 0; c < Count; c++)
                 {
-                    tmp[c] = FileName(c);
+                    names[c] = FileName(c);
                 }
 
-                target.DataSource = tmp;
+                target.DataSource = names;
                 target.SelectedIndex = Selected;
             }
 
@@ -154,23 +154,23 @@ namespace MultiMonitorControler
 
         public bool Clean()
         {
-            AppInfo get = new AppInfo();
-            string tmpReg = RegisterFileName;
+            AppInfo appInfo = new AppInfo();
+            string recordedFile = RegisterFileName;
             // The record is cleared before the file check, so it is emptied even when the method
             // then returns false because the file is gone.
             RegisterFileName = "";
-            FileIO check = new FileIO(get.getMfdPath + "\\" + tmpReg);
+            FileIO check = new FileIO(appInfo.getMfdPath + "\\" + recordedFile);
             if (check.getExists == false)
             {
                 return false;
             }
-            RegFileSetting entry = new RegFileSetting(get.getMfdPath, get.getRegPath);
-            return entry.Clear(tmpReg, this._deviceInstancePath);
+            RegFileSetting regFileSetting = new RegFileSetting(appInfo.getMfdPath, appInfo.getRegPath);
+            return regFileSetting.Clear(recordedFile, this._deviceInstancePath);
         }
 
         public bool Entry(int index)
         {
-            AppInfo get = new AppInfo();
+            AppInfo appInfo = new AppInfo();
 
             DriverRegAccess regAccess = new DriverRegAccess(_deviceInstancePath);
             // The name is written and then read back; a mismatch means the value was not recorded,
@@ -180,9 +180,9 @@ namespace MultiMonitorControler
             {
                 return false;
             }
-            RegFileSetting entry = new RegFileSetting(get.getMfdPath, get.getRegPath);
+            RegFileSetting regFileSetting = new RegFileSetting(appInfo.getMfdPath, appInfo.getRegPath);
 
-            return entry.Entry(FileName(index), this._deviceInstancePath);
+            return regFileSetting.Entry(FileName(index), this._deviceInstancePath);
         }
         #endregion
     }
