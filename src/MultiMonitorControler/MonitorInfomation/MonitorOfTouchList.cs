@@ -29,7 +29,7 @@ namespace MultiMonitorControler.MonitorInfomation
             }
 
             // defaultサイズチェック
-            int result = 0;
+            int driverType = 0;
             // WinOS情報取得
             int WinMajorVer = 0;
             int WinMinorVer = 0;
@@ -50,9 +50,9 @@ namespace MultiMonitorControler.MonitorInfomation
             // WinVista/Win7以上
             else
             {
-                result = Unmanaged.UnmanagedControler.exGetMonitorDriverType();
+                driverType = Unmanaged.UnmanagedControler.exGetMonitorDriverType();
                 // XDDMドライバ
-                if (Unmanaged.UnmanagedControler.emMultiMonitorMethodWITHoutAPI.emMMM_XDDM == result)
+                if (Unmanaged.UnmanagedControler.emMultiMonitorMethodWITHoutAPI.emMMM_XDDM == driverType)
                 {
                     winMoniNum = Unmanaged.UnmanagedControler.exGetMonitorNumOfXDDM();
                 }
@@ -90,7 +90,7 @@ namespace MultiMonitorControler.MonitorInfomation
             int[]  chkRegKeyargs;
             RegstryAccess.DriverRegAccessParts reg;
             int partsType;
-            Calibration.DriverCommunication.TouchDevice rt;
+            Calibration.DriverCommunication.TouchDevice touchDevice;
 
             // リストから登録情報を取得
             for (int i = 0; i < dsaNum; i++)
@@ -122,8 +122,8 @@ namespace MultiMonitorControler.MonitorInfomation
                         digi.monitorInst = reg.SymbolToInst(reg.MonitorSymbolEntry);
 
                         // TouchInst
-                        rt = new Calibration.DriverCommunication.TouchDevice(digi.parInst, true);
-                        digi.touchInst = reg.SymbolToInst(rt.rawInputDeviceSymbol);
+                        touchDevice = new Calibration.DriverCommunication.TouchDevice(digi.parInst, true);
+                        digi.touchInst = reg.SymbolToInst(touchDevice.rawInputDeviceSymbol);
 
                         // MonitorInstとTouchInstの必須条件は満たしているか？
                         if ((0 >= digi.monitorInst.Length) || (0 >= digi.touchInst.Length)) // 必須条件[モニターID]と[タッチID]
@@ -263,10 +263,10 @@ namespace MultiMonitorControler.MonitorInfomation
             int retIndex = -1;
             for (int i = 0; i < this.getNumber(); i++)
             {
-                string f = target.Replace('#', '\\');
-                string t = getTpParID(i).Replace('#', '\\');
+                string targetInst = target.Replace('#', '\\');
+                string listedInst = getTpParID(i).Replace('#', '\\');
 
-                if ((Misc.CompareStringToUpper(f, t)))
+                if ((Misc.CompareStringToUpper(targetInst, listedInst)))
                 {
                     retIndex = i;
                     break;
