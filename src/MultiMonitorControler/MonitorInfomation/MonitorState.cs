@@ -24,22 +24,22 @@ namespace MultiMonitorControler.MonitorInfomation
         {
             iState = param_st;
             bUsed = (-1 != param_st);
-            int iState_LocalCopy = bUsed ? param_st : 0;
+            int iStateBits = bUsed ? param_st : 0;
             // Example: 0x00000005 gives Active and Primary, and 0x08000000 alone gives
             // ModeSpruned. Bits outside these masks are ignored.
-            bActive = (0 != (0x00000001 & iState_LocalCopy));
-            bAttached = (0 != (0x00000002 & iState_LocalCopy));
-            bPrimary = (0 != (0x00000004 & iState_LocalCopy));
-            bMirroring = (0 != (0x00000008 & iState_LocalCopy));
-            bVGA = (0 != (0x00000010 & iState_LocalCopy));
-            bRemovable = (0 != (0x00000020 & iState_LocalCopy));
+            bActive = (0 != (0x00000001 & iStateBits));
+            bAttached = (0 != (0x00000002 & iStateBits));
+            bPrimary = (0 != (0x00000004 & iStateBits));
+            bMirroring = (0 != (0x00000008 & iStateBits));
+            bVGA = (0 != (0x00000010 & iStateBits));
+            bRemovable = (0 != (0x00000020 & iStateBits));
             // The high masks are tested out of numeric order. Each check is independent, so the
             // order does not matter.
-            bModeSpruned = (0 != (0x08000000 & iState_LocalCopy));
-            bRemote = (0 != (0x04000000 & iState_LocalCopy));
-            bDisconnect = (0 != (0x02000000 & iState_LocalCopy));
-            bTS = (0 != (0x00200000 & iState_LocalCopy));
-            bUnsafeModesOn = (0 != (0x00080000 & iState_LocalCopy));
+            bModeSpruned = (0 != (0x08000000 & iStateBits));
+            bRemote = (0 != (0x04000000 & iStateBits));
+            bDisconnect = (0 != (0x02000000 & iStateBits));
+            bTS = (0 != (0x00200000 & iStateBits));
+            bUnsafeModesOn = (0 != (0x00080000 & iStateBits));
         }
 
         public int State
