@@ -211,15 +211,15 @@ namespace MultiMonitorControler.RegstryAccess
             bool ret = true;
             try
             {
-                ushort[] a = MonitorMappingEntry;
-                if(null == a)
+                ushort[] saved = MonitorMappingEntry;
+                if(null == saved)
                 {
                     ret = false;
                     return ret;
                 }
                 for (int i = 0; i < 4; i++)
                 {
-                    if (_now[i] != a[i])
+                    if (_now[i] != saved[i])
                     {
                         ret = false;
                         break;
