@@ -91,7 +91,7 @@ namespace MultiMonitorControler.RegstryControler
         /// <param Name="String">モニタ名称</param>
         /// <param Name="int">モニタ番号</param>
         /// <param Name="int">端子番号</param>
-        public void register(String name, int i, int p)
+        public void register(String name, int monitorNum, int terminalNum)
         {
             // Only the "##?#" prefix is restored to "\\?\"; other '#' characters stay. Example:
             // "##?#DISPLAY#X" becomes "\\?\DISPLAY#X".
@@ -100,18 +100,18 @@ namespace MultiMonitorControler.RegstryControler
             // for win64 format:D4 -> D
             // register of "number digit of monitor number" and "number digit of terminiaml number" 
             // will be absent. Because number digit of register werea limited.
-            String monitorNumStr = i.ToString("0000");
+            String monitorNumStr = monitorNum.ToString("0000");
 
             // delete register
             Microsoft.Win32.Registry.LocalMachine.DeleteSubKey(TARGET_REG_KEY + @"\" + monitorNumStr, false);
 
             // new register
             Microsoft.Win32.RegistryKey key;
-            // The subkey name is i padded to four digits, e.g. 3 gives "0003". It was deleted just
-            // above (a missing key is ignored), so it holds only this value: name mapped to port p
-            // as a DWORD.
+            // The subkey name is monitorNum padded to four digits, e.g. 3 gives "0003". It was
+            // deleted just above (a missing key is ignored), so it holds only this value: name
+            // mapped to terminalNum as a DWORD.
             key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(TARGET_REG_KEY + @"\" + monitorNumStr);
-            key.SetValue(name, p);
+            key.SetValue(name, terminalNum);
             key.Close();
         }
     }
