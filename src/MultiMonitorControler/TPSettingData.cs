@@ -204,7 +204,8 @@ namespace MultiMonitorControler
             bool _bWDDM = true;
             for (idxMoni = 0; idxMoni < numMonitor; idxMoni++)
             {
-                // Monitor IDs are 1-based (idxMoni + 1), here and in every RawDisplayList entry.
+                // Monitor indexes are 1-based (idxMoni + 1), here and in every RawDisplayList
+                // entry.
                 _ddArr[idxMoni] = new DisplayData(idxMoni + 1, 0, "", null);
 
                 _ddEntry[idxMoni] = false;

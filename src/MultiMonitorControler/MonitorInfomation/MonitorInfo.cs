@@ -15,7 +15,7 @@ namespace MultiMonitorControler.MonitorInfomation
     /// </summary>
     class MonitorInfo
     {
-        private int index;                                               // 0-
+        private int index;                                               // 1-
         private int inputType;                                           // InputSourceID
         private UnmanagedControler.RECT ddr;                             // Display Screen Info
         private UnmanagedControler.DISPLAY_DEVICE ddi;                   // Display Device Info

@@ -72,7 +72,7 @@ namespace MultiMonitorControler.MonitorInfomation
             // 基本モニター情報設定
             ArrayList motiBaseArr = new ArrayList();
             bool isWDDMHw = true;
-            // Monitors are numbered from 1, so motiBaseArr[j] is monitor ID j + 1.
+            // Monitors are numbered from 1, so motiBaseArr[j] is monitor index j + 1.
             for (int i = 0; i < winMoniNum; i++)
             {
                 System.Diagnostics.Trace.WriteLine("TRACE: MonitorOfTouchList MonitorInfo() call");
