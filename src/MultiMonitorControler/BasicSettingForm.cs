@@ -370,7 +370,7 @@ namespace MultiMonitorControler
             int index = -1;
 
             //コンボボックス用の値を取得
-            dlCtl = new DeviceListCtl(null, 8192, 1, Settings.Default.StateListSortType);
+            dlCtl = new DeviceListCtl(null, DeviceInfoTypes.DRIVERS_TO_STATUS_LIST, DeviceListTypes.DEVICE_LIST, Settings.Default.StateListSortType);
             int num = dlCtl.GetEntryListNum();
             if (0 < num)
             {

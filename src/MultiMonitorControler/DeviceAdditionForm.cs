@@ -326,10 +326,8 @@ namespace MultiMonitorControler
                 this.uninstall        = new UninstallDriver();
 
                 // 条件設定
-                int flag     = 0x1300;
-                // flag and mode are passed to DeviceListCtl unchanged; their meaning lies in that
-                // class.
-                int mode     = 1;
+                int flag     = DeviceInfoTypes.DRIVERS_TO_DEVICE_LIST | DeviceInfoTypes.CONNECT_COM | DeviceInfoTypes.CONNECT_USB;
+                int mode     = DeviceListTypes.DEVICE_LIST;
                 int sortType = Properties.Settings.Default.DeviceListSortType;
 
                 //生成

@@ -92,8 +92,8 @@ namespace MultiMonitorControler
             {
                 Trace.WriteLine("TRACE: DeviceStateForm::DeviceStateForm_LoadMain() in");
 
-                dev = 8448;
-                exc = 2;
+                dev = MultiMonitorControler.DeviceInfomation.DeviceInfoTypes.DRIVERS_TO_STATUS_LIST | MultiMonitorControler.DeviceInfomation.DeviceInfoTypes.CONNECT_USB;
+                exc = MultiMonitorControler.DeviceInfomation.DeviceListTypes.STATUS_LIST;
                 sortType = Properties.Settings.Default.StateListSortType;
                 dlCtl = new MultiMonitorControler.DeviceInfomation.DeviceListCtl(this.DeviceListBox, dev, exc, sortType);
                 dlCtl.Display();

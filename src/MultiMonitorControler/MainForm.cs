@@ -171,10 +171,9 @@ namespace MultiMonitorControler
                 if (isRefresh)
                 {
                     System.Diagnostics.Trace.WriteLine("TRACE: MainForm::MainForm_Load() step 6");
-                    // These device type and state codes are passed to DeviceListCtl as given.
-                    // Button_Click uses the same pair.
-                    int dev_type = 8192;
-                    int state = 2;
+                    // Button_Click builds the same list.
+                    int dev_type = MultiMonitorControler.DeviceInfomation.DeviceInfoTypes.DRIVERS_TO_STATUS_LIST;
+                    int state = MultiMonitorControler.DeviceInfomation.DeviceListTypes.STATUS_LIST;
                     int sort = Properties.Settings.Default.StateListSortType;
                     MultiMonitorControler.DeviceInfomation.DeviceListCtl devListCtl =
                         new MultiMonitorControler.DeviceInfomation.DeviceListCtl(null, dev_type, state, sort);
@@ -242,8 +241,8 @@ namespace MultiMonitorControler
                 if (pControler.Change(selBnt.Name, false, false))
                 {
                     this.ClickButton(pControler.index(selBnt.Name));
-                    int dev_type = 8192;
-                    int state = 2;
+                    int dev_type = MultiMonitorControler.DeviceInfomation.DeviceInfoTypes.DRIVERS_TO_STATUS_LIST;
+                    int state = MultiMonitorControler.DeviceInfomation.DeviceListTypes.STATUS_LIST;
                     int sort = Properties.Settings.Default.StateListSortType;
                     MultiMonitorControler.DeviceInfomation.DeviceListCtl devListCtl =
                         new MultiMonitorControler.DeviceInfomation.DeviceListCtl(null, dev_type, state, sort);

@@ -194,7 +194,7 @@ namespace MultiMonitorControler
 			}
 			
 			// Get the device service list
-			MultiMonitorControler.DeviceInfomation.DeviceList list = new MultiMonitorControler.DeviceInfomation.DeviceList(8192, 0, null);
+			MultiMonitorControler.DeviceInfomation.DeviceList list = new MultiMonitorControler.DeviceInfomation.DeviceList(MultiMonitorControler.DeviceInfomation.DeviceInfoTypes.DRIVERS_TO_STATUS_LIST, 0, null);
 			
 			// set the display control OBJECTs
 			MultiMonitorControler.Control.DisplayObject obj;

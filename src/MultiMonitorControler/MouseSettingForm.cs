@@ -84,7 +84,7 @@ namespace MultiMonitorControler
             Trace.WriteLine("TRACE: ========================================================================");
             Trace.WriteLine("TRACE: MouseForm::CombboxUpdate() in");
             // get Mouse & eHome list
-            this.dlCtl = new DeviceListCtl(null, 8192, 1, Settings.Default.StateListSortType);   // add eHome
+            this.dlCtl = new DeviceListCtl(null, DeviceInfoTypes.DRIVERS_TO_STATUS_LIST, DeviceListTypes.DEVICE_LIST, Settings.Default.StateListSortType);   // add eHome
             // limited mouse
             Int32 inxMax1 = this.dlCtl.GetEntryListNum();
             // comboBox1

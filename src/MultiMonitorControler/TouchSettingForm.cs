@@ -45,7 +45,7 @@ namespace MultiMonitorControler
             try
             {
                 //モニター一覧情報の格納
-                dlCtl = new DeviceInfomation.DeviceListCtl(null, 8192, 1, Settings.Default.StateListSortType);
+                dlCtl = new DeviceInfomation.DeviceListCtl(null, DeviceInfomation.DeviceInfoTypes.DRIVERS_TO_STATUS_LIST, DeviceInfomation.DeviceListTypes.DEVICE_LIST, Settings.Default.StateListSortType);
                 //エントリー数の格納
                 int itemNum = dlCtl.GetEntryListNum();
                 // 初期設定
