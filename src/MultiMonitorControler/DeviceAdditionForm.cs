@@ -327,11 +327,11 @@ namespace MultiMonitorControler
 
                 // 条件設定
                 int flag     = DeviceInfoTypes.DRIVERS_TO_DEVICE_LIST | DeviceInfoTypes.CONNECT_COM | DeviceInfoTypes.CONNECT_USB;
-                int mode     = DeviceListTypes.DEVICE_LIST;
+                int listType = DeviceListTypes.DEVICE_LIST;
                 int sortType = Properties.Settings.Default.DeviceListSortType;
 
                 //生成
-                this.dlCtl = new DeviceListCtl(this.DeviceListBox, flag, mode, sortType);
+                this.dlCtl = new DeviceListCtl(this.DeviceListBox, flag, listType, sortType);
                 Trace.WriteLine("TRACE: DeviceListCtl()" );
 
                 //表示

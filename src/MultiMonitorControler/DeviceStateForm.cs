@@ -85,7 +85,7 @@ namespace MultiMonitorControler
         private void DeviceStateForm_LoadMain()
         {
             int dev;
-            int exc;
+            int listType;
             int sortType;
 
             try
@@ -93,9 +93,9 @@ namespace MultiMonitorControler
                 Trace.WriteLine("TRACE: DeviceStateForm::DeviceStateForm_LoadMain() in");
 
                 dev = MultiMonitorControler.DeviceInfomation.DeviceInfoTypes.DRIVERS_TO_STATUS_LIST | MultiMonitorControler.DeviceInfomation.DeviceInfoTypes.CONNECT_USB;
-                exc = MultiMonitorControler.DeviceInfomation.DeviceListTypes.STATUS_LIST;
+                listType = MultiMonitorControler.DeviceInfomation.DeviceListTypes.STATUS_LIST;
                 sortType = Properties.Settings.Default.StateListSortType;
-                dlCtl = new MultiMonitorControler.DeviceInfomation.DeviceListCtl(this.DeviceListBox, dev, exc, sortType);
+                dlCtl = new MultiMonitorControler.DeviceInfomation.DeviceListCtl(this.DeviceListBox, dev, listType, sortType);
                 dlCtl.Display();
 
                 dRestart = new DeviceRestart(this.DeviceListBox);
@@ -373,19 +373,19 @@ namespace MultiMonitorControler
             }
             else
             {
-                int _retCode1st = 0;
+                int _handle = 0;
                 // _parentInst stays "" when exDevMgrInstanceInfoBegin does not return 0. End is
                 // called only after a Begin that returned 0.
                 _parentInst = "";
 
                 // INSTANCE INFORMATION BEGIN
-                if (Unmanaged.UnmanagedControler.exDevMgrInstanceInfoBegin(_instId, ref _retCode1st) == 0)
+                if (Unmanaged.UnmanagedControler.exDevMgrInstanceInfoBegin(_instId, ref _handle) == 0)
                 {
                     StringBuilder strBuf = new StringBuilder(1024);
                     strBuf.Length = 0;
                     strBuf.Append("");
 
-                    int _retCode2nd = Unmanaged.UnmanagedControler.exDevMgrInstanceInfoGetPar(strBuf, ref _retCode1st);
+                    int _retCode2nd = Unmanaged.UnmanagedControler.exDevMgrInstanceInfoGetPar(strBuf, ref _handle);
 
                     // INSTANCE INFORMATION RELEASE
                     Unmanaged.UnmanagedControler.exDevMgrInstanceInfoEnd();

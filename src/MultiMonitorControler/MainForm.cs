@@ -173,10 +173,10 @@ namespace MultiMonitorControler
                     System.Diagnostics.Trace.WriteLine("TRACE: MainForm::MainForm_Load() step 6");
                     // Button_Click builds the same list.
                     int dev_type = MultiMonitorControler.DeviceInfomation.DeviceInfoTypes.DRIVERS_TO_STATUS_LIST;
-                    int state = MultiMonitorControler.DeviceInfomation.DeviceListTypes.STATUS_LIST;
+                    int listType = MultiMonitorControler.DeviceInfomation.DeviceListTypes.STATUS_LIST;
                     int sort = Properties.Settings.Default.StateListSortType;
                     MultiMonitorControler.DeviceInfomation.DeviceListCtl devListCtl =
-                        new MultiMonitorControler.DeviceInfomation.DeviceListCtl(null, dev_type, state, sort);
+                        new MultiMonitorControler.DeviceInfomation.DeviceListCtl(null, dev_type, listType, sort);
                     System.Diagnostics.Trace.WriteLine("TRACE: MainForm::MainForm_Load() step 7");
                     CheckDuplication result = new CheckDuplication(this.Text,
                                                                    devListCtl.CheckDuplicationTouchPanel(),
@@ -242,10 +242,10 @@ namespace MultiMonitorControler
                 {
                     this.ClickButton(pControler.index(selBnt.Name));
                     int dev_type = MultiMonitorControler.DeviceInfomation.DeviceInfoTypes.DRIVERS_TO_STATUS_LIST;
-                    int state = MultiMonitorControler.DeviceInfomation.DeviceListTypes.STATUS_LIST;
+                    int listType = MultiMonitorControler.DeviceInfomation.DeviceListTypes.STATUS_LIST;
                     int sort = Properties.Settings.Default.StateListSortType;
                     MultiMonitorControler.DeviceInfomation.DeviceListCtl devListCtl =
-                        new MultiMonitorControler.DeviceInfomation.DeviceListCtl(null, dev_type, state, sort);
+                        new MultiMonitorControler.DeviceInfomation.DeviceListCtl(null, dev_type, listType, sort);
                     CheckDuplication result = new CheckDuplication(this.Text,
                                                                    devListCtl.CheckDuplicationTouchPanel(),
                                                                    devListCtl.CheckDuplicationMonitor(),

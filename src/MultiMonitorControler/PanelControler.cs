@@ -63,22 +63,22 @@ namespace MultiMonitorControler
             switch (m.Msg)
             {
                 case DeviceEvent.WM_DEVICECHANGE:
-                    string formMessage;
+                    string deviceName;
 
                     IntPtr wp = m.WParam;
                     // 0x8000 = DBT_DEVICEARRIVAL, 0x8004 = DBT_DEVICEREMOVECOMPLETE
                     if ((wp.ToInt32() == 0x8000) || (m.WParam.ToInt32() == 0x8004))
                     {
-                        formMessage = dEvnet.DeviceName(ref m);
-                        System.Diagnostics.Trace.WriteLine("DeviceChangeEvent " + formMessage);
+                        deviceName = dEvnet.DeviceName(ref m);
+                        System.Diagnostics.Trace.WriteLine("DeviceChangeEvent " + deviceName);
                         // An empty name returns without calling base.WndProc for this message.
-                        if ("" == formMessage)
+                        if ("" == deviceName)
                         {
                             return;
                         }
                         // Only device names containing "Col01" trigger a refresh. Other HID
                         // arrivals and removals are ignored.
-                        if (formMessage.Contains("Col01"))
+                        if (deviceName.Contains("Col01"))
                         {
                             this.FormUpdate();
                         }
