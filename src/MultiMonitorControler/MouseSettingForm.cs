@@ -105,7 +105,7 @@ namespace MultiMonitorControler
             this.targetDeviceNum = 0;
             this.targetDeviceInstId = new String[((0 < inxMax1) ? (inxMax1) : (1))];
             // A device matches only when FindPartsType returns the single requested type.
-            Int32[] rafType = new Int32[] { 4 };
+            Int32[] rafType = new Int32[] { (Int32)DevServiceInfo.DDA_PARTS_TYPE.DDA_PT_MOUSE };
             if (0 < inxMax1)
             {
                 for (Int32 inx1 = 0; (inx1 < inxMax1); inx1++)
