@@ -120,7 +120,7 @@ namespace MultiMonitorControler
                         targetDeviceInstId[targetDeviceNum] = dlCtl.getIndexToInstId(inx1);
                         targetDeviceNum++;
                         Trace.WriteLine("TRACE: @@@@@@@@@@@@ MouseForm::CombboxUpdate() device=" + targetDeviceInstId[targetDeviceNum - 1]);
-                        String tmpDD = (String)dlCtl.getIndexToMonitorDeviceName(inx1);
+                        String tmpDD = dlCtl.getIndexToMonitorDeviceName(inx1);
                         if (0 < tmpDD.Length)
                         {
                             cbDataDD[cbDataNum] = dlCtl.GetEntryListStr(inx1);
@@ -452,7 +452,7 @@ namespace MultiMonitorControler
             tpsData.UPDATE();
             // Mapping gets every matching device, including those with no monitor. The count is
             // passed separately because the array may be longer than the count.
-            MonitorMappingMain mmMain = new MonitorMappingMain((Int32)this.targetDeviceNum, this.targetDeviceInstId, tpsData.Count, tpsData.MakeDisplayList(), tpsData.MakeMonitorList());
+            MonitorMappingMain mmMain = new MonitorMappingMain(this.targetDeviceNum, this.targetDeviceInstId, tpsData.Count, tpsData.MakeDisplayList(), tpsData.MakeMonitorList());
             mmMain.Entry();
             // Changes are applied only when Start returns true; Close runs either way.
             if (mmMain.Start())
@@ -471,7 +471,7 @@ namespace MultiMonitorControler
             {
                 TPSettingData tpsData = new TPSettingData();
                 tpsData.UPDATE();
-                MonitorMappingMain mmMain = new MonitorMappingMain((Int32)this.targetDeviceNum, this.targetDeviceInstId, tpsData.Count, tpsData.MakeDisplayList(), tpsData.MakeMonitorList());
+                MonitorMappingMain mmMain = new MonitorMappingMain(this.targetDeviceNum, this.targetDeviceInstId, tpsData.Count, tpsData.MakeDisplayList(), tpsData.MakeMonitorList());
                 mmMain.Entry();
                 mmMain.UpdateMonitorMapping();
                 mmMain.Close();

@@ -106,10 +106,10 @@ namespace MultiMonitorControler.Control
                 double tempY = (panel.MaxY + panel.MinY) / 2;
                 this.Left = (int)(
                     this.panel.Width / 2 -
-                    (tempX - (double)value.left) / (rate));
+                    (tempX - value.left) / (rate));
                 this.Top = (int)(
                     this.panel.Height / 2 -
-                    (tempY - (double)value.top) / (rate));
+                    (tempY - value.top) / (rate));
 
                 // Both halves share one desktop rectangle: mode 1 keeps the left half, mode 2 the
                 // right. Example: width 192 becomes 96, and mode 2 shifts Left by 96.
@@ -221,8 +221,8 @@ namespace MultiMonitorControler.Control
             lblID.Height = 30;
 
             // 移動
-            lblID.Left = (int)(this.Width / 2 - lblID.Width / 2);
-            lblID.Top = (int)(this.Height / 2 - lblID.Height / 2);
+            lblID.Left = this.Width / 2 - lblID.Width / 2;
+            lblID.Top = this.Height / 2 - lblID.Height / 2;
             lblID.Parent = this;
             lblID.BackColor = Color.Transparent;
             lblID.TextAlign = ContentAlignment.MiddleCenter;
