@@ -34,7 +34,7 @@ namespace MultiMonitorControler
         {
             InitializeComponent();
             DevMgrInitState = false;
-            CurPanel = 0;
+            CurPanel = (int)PanelType.None;
         }
         /// <summary>
         /// Moves the visible side buttons up into the places of hidden ones. Only a setting value
