@@ -149,7 +149,7 @@ namespace MultiMonitorControler
         /// <summary>
         /// Monitor ID duplication check
         /// </summary>
-        /// <returns>false : Monitor ID duplication</returns>
+        /// <returns>true : Monitor ID duplication</returns>
         public override bool MissmatchMonitorID()
         {
             bool rCode=false;
