@@ -425,9 +425,9 @@ namespace MultiMonitorControler
 				    }
 				    
 				    // モニタ番号の文字を描画する
-					System.Drawing.Graphics	obj = e.Graphics;
+					System.Drawing.Graphics	graphics = e.Graphics;
 					System.Drawing.Font font = new System.Drawing.Font(disp.Font.FontFamily, disp.emSize, System.Drawing.FontStyle.Bold);
-					obj.DrawString(s, font, System.Drawing.Brushes.Black, rect, sft);
+					graphics.DrawString(s, font, System.Drawing.Brushes.Black, rect, sft);
 					font.Dispose();
 					sft.Dispose();
 		        }

@@ -99,17 +99,17 @@ namespace MultiMonitorControler.Control
                         rate);
 
                 // 位置
-                double tempX = (panel.MaxX + panel.MinX) / 2;
+                double centerX = (panel.MaxX + panel.MinX) / 2;
                 // The centre of the panel's desktop bounds maps to the panel centre. Example: MinX
                 // 0, MaxX 3840, panel width 400 and left 1920 give Left = 200 - (1920 - 1920) / 10
                 // = 200.
-                double tempY = (panel.MaxY + panel.MinY) / 2;
+                double centerY = (panel.MaxY + panel.MinY) / 2;
                 this.Left = (int)(
                     this.panel.Width / 2 -
-                    (tempX - value.left) / (rate));
+                    (centerX - value.left) / (rate));
                 this.Top = (int)(
                     this.panel.Height / 2 -
-                    (tempY - value.top) / (rate));
+                    (centerY - value.top) / (rate));
 
                 // Both halves share one desktop rectangle: mode 1 keeps the left half, mode 2 the
                 // right. Example: width 192 becomes 96, and mode 2 shifts Left by 96.
