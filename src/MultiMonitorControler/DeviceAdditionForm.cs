@@ -425,8 +425,8 @@ namespace MultiMonitorControler
                     {
                         // A clone is read so the worker's own step object is not touched from this
                         // thread.
-                        InstallDriverStep tmp = (InstallDriverStep)install.getInstallStepClone();
-                        if (tmp.waitStep)
+                        InstallDriverStep step = (InstallDriverStep)install.getInstallStepClone();
+                        if (step.waitStep)
                         {
                             msg = "";
                             msg += Properties.Resources.ScanForHardwareChangeHasStarted + "\n";
@@ -620,8 +620,8 @@ namespace MultiMonitorControler
                         {
                             if (this.uninstall.getUninstallStepUpdate())
                             {
-                                UninstallDriverStep tmp = (UninstallDriverStep)this.uninstall.getUninstallStepClone();
-                                if (tmp.waitStep)
+                                UninstallDriverStep step = (UninstallDriverStep)this.uninstall.getUninstallStepClone();
+                                if (step.waitStep)
                                 {
                                     msg = "";
                                     msg += Properties.Resources.ScanForHardwareChangeHasStarted + "\n";
