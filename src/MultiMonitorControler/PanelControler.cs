@@ -65,9 +65,8 @@ namespace MultiMonitorControler
                 case DeviceEvent.WM_DEVICECHANGE:
                     string deviceName;
 
-                    IntPtr wp = m.WParam;
                     // 0x8000 = DBT_DEVICEARRIVAL, 0x8004 = DBT_DEVICEREMOVECOMPLETE
-                    if ((wp.ToInt32() == 0x8000) || (m.WParam.ToInt32() == 0x8004))
+                    if ((m.WParam.ToInt32() == 0x8000) || (m.WParam.ToInt32() == 0x8004))
                     {
                         deviceName = dEvnet.DeviceName(ref m);
                         System.Diagnostics.Trace.WriteLine("DeviceChangeEvent " + deviceName);
