@@ -67,7 +67,7 @@ namespace MultiMonitorControler.DeviceInfomation
 
         /// <summary>
         /// False for a COM device whose instance already has a port entry; otherwise true only when
-        /// a bit in 0x0F00 of the device type is set.
+        /// a CONNECT_TYPE_MASK bit of the device type is set.
         /// </summary>
         public bool getSelectTypeInstall
         {
@@ -77,7 +77,7 @@ namespace MultiMonitorControler.DeviceInfomation
                 {
                     return false;
                 }
-                if (0 == (0x0F00 & this.dlaMain.getDevType(this.lbox.SelectedIndex)))
+                if (0 == (DeviceInfoTypes.CONNECT_TYPE_MASK & this.dlaMain.getDevType(this.lbox.SelectedIndex)))
                 {
                     return false;
                 }
@@ -85,7 +85,8 @@ namespace MultiMonitorControler.DeviceInfomation
             }
         }
         /// <summary>
-        /// Same COM exclusion as the install check, but tests the 0xF000 bits of the device type.
+        /// Same COM exclusion as the install check, but tests the DRIVERS_TYPE_MASK bits of the
+        /// device type.
         /// </summary>
         public bool getSelectTypeUninstall
         {
@@ -95,7 +96,7 @@ namespace MultiMonitorControler.DeviceInfomation
                 {
                     return false;
                 }
-                if (0 == (0xF000 & this.dlaMain.getDevType(this.lbox.SelectedIndex)))
+                if (0 == (DeviceInfoTypes.DRIVERS_TYPE_MASK & this.dlaMain.getDevType(this.lbox.SelectedIndex)))
                 {
                     return false;
                 }
@@ -108,7 +109,7 @@ namespace MultiMonitorControler.DeviceInfomation
             get
             {
                 if (0 == (this.dlaMain.getDevType(this.lbox.SelectedIndex) &
-                           0x0100))
+                           DeviceInfoTypes.CONNECT_USB))
                 {
                     return false;
                 }
@@ -120,7 +121,7 @@ namespace MultiMonitorControler.DeviceInfomation
             get
             {
                 if (0 == (this.dlaMain.getDevType(this.lbox.SelectedIndex) &
-                           0x0200))
+                           DeviceInfoTypes.CONNECT_COM))
                 {
                     return false;
                 }
@@ -334,14 +335,14 @@ namespace MultiMonitorControler.DeviceInfomation
         }
 
         /// <summary>
-        /// Only an exact device type of 0x4000 counts, not a bit test.
+        /// Only an exact device type of DRIVERS_TO_UNKNOWN_LIST counts, not a bit test.
         /// </summary>
         public bool CheckNotUsedDevice()
         {
             bool ret = false;
             for (int i = 0; i < this.dlaMain.getNumber(); i++)
             {
-                if (0x4000 ==
+                if (DeviceInfoTypes.DRIVERS_TO_UNKNOWN_LIST ==
                     this.dlaMain.getDevType(i))
                 {
                     ret = true;
@@ -482,9 +483,9 @@ namespace MultiMonitorControler.DeviceInfomation
             string inst2 = "  [" + this.dlaMain.getInstId(index) + "]  ";
 
             string stInst3 = "";
-            // The monitor part is only added for device types with a bit set in 0xF000.
+            // The monitor part is only added for device types with a bit set in DRIVERS_TYPE_MASK.
             if (0 !=
-                (this.dlaMain.getDevType(index) & 0xF000))
+                (this.dlaMain.getDevType(index) & DeviceInfoTypes.DRIVERS_TYPE_MASK))
             {
                 int tmiaIndex =
                     this.miaMain.getTpInstToIndex(this.dlaMain.getInstId(index));
@@ -536,10 +537,10 @@ namespace MultiMonitorControler.DeviceInfomation
             // The status part is only filled for devices flagged as not used.
             if (this.dlaMain.getNotUsed(index))
             {
-                // COM devices (bit 0x0200) are reported as failing install without a status
+                // COM devices (bit CONNECT_COM) are reported as failing install without a status
                 // recheck.
                 if (0 != (this.dlaMain.getDevType(index) &
-                           0x0200))
+                           DeviceInfoTypes.CONNECT_COM))
                 {
                     System.Diagnostics.Trace.WriteLine("TRACE: makeDeviceListStr::makeDeviceListStr() NotUsed Install NG COM");
                     stInst4 = Properties.Resources.InstallIsFailing;
@@ -673,11 +674,11 @@ namespace MultiMonitorControler.DeviceInfomation
         }
 
         /// <summary>
-        /// True for a COM-type device (bit 0x0200) whose instance ID is found by getPortToIndex.
+        /// True for a COM-type device (bit CONNECT_COM) whose instance ID is found by getPortToIndex.
         /// </summary>
         private bool checkComInstall(int index)
         {
-            if ((0 != (this.dlaMain.getDevType(index) & 0x0200)) &&
+            if ((0 != (this.dlaMain.getDevType(index) & DeviceInfoTypes.CONNECT_COM)) &&
                  (0 <= this.dsaMain.getPortToIndex(this.dlaMain.getInstId(index))))
             {
                 return true;
@@ -686,12 +687,12 @@ namespace MultiMonitorControler.DeviceInfomation
         }
 
         /// <summary>
-        /// True for a device type of exactly 0x4000, or when a service entry for the instance has a
-        /// non-empty port.
+        /// True for a device type of exactly DRIVERS_TO_UNKNOWN_LIST, or when a service entry for the
+        /// instance has a non-empty port.
         /// </summary>
         private bool checkComDriver(int index)
         {
-            if (0x4000 ==
+            if (DeviceInfoTypes.DRIVERS_TO_UNKNOWN_LIST ==
                 this.dlaMain.getDevType(index))
             {
                 return true;
