@@ -252,17 +252,17 @@ namespace MultiMonitorControler.DeviceInfomation
             var str = new StringBuilder(1024);
             for (i = 0; i < this.dlaMain.getNumber(); i++)
             {
-                if (1 == this.listType)
+                if (DeviceListTypes.DEVICE_LIST == this.listType)
                 {
                     makeDeviceListStr(str, i);
                 }
-                else if (2 == this.listType)
+                else if (DeviceListTypes.STATUS_LIST == this.listType)
                 {
                     makeStatusListStr(str, i);
                 }
                 else
                 {
-                    // A listType other than 1 or 2 labels every entry "UNKOWN DEVICE".
+                    // A listType other than DEVICE_LIST or STATUS_LIST labels every entry "UNKOWN DEVICE".
                     str.Length = 0;
                     str.Append("UNKOWN DEVICE");
                 }
