@@ -549,7 +549,7 @@ namespace MultiMonitorControler.DeviceInfomation
                 {
                     string chkInst = this.dlaMain.getInstId(index);
                     // Other devices are rechecked. Passing clears the status text. A zero saved CR
-                    // value gives Invalidated when DN_NOT_STARTED is set, and install failing
+                    // value gives Invalidated when DN_HAS_PROBLEM is set, and install failing
                     // otherwise.
                     var chkSts = new DeviceStatusCheck(chkInst);
                     bool ret = chkSts.chkDevice();
@@ -561,7 +561,7 @@ namespace MultiMonitorControler.DeviceInfomation
                     else if (0 == (chkSts.getSaveCr()))
                     {
                         if (0 != (chkSts.getSaveSt() &
-                                          DeviceNodeStatus.DN_NOT_STARTED))
+                                          DeviceNodeStatus.DN_HAS_PROBLEM))
                         {
                             System.Diagnostics.Trace.WriteLine("TRACE: makeDeviceListStr::makeDeviceListStr() NotUsed NotStart USB Pr=" + chkSts.getSaveProb().ToString("X8") + " St=" + chkSts.getSaveSt().ToString("X8"));
                             stInst4 = Properties.Resources.Invalidated;

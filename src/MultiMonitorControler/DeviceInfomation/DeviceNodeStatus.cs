@@ -9,9 +9,9 @@ namespace MultiMonitorControler.DeviceInfomation
     class DeviceNodeStatus
     {
         /// <summary>
-        /// The status-word bit of a node that is present but not started (disabled).
+        /// The status-word bit of a node that is present but has a problem, e.g. is disabled.
         /// </summary>
-        public const int DN_NOT_STARTED = 0x00000400;
+        public const int DN_HAS_PROBLEM = 0x00000400;
         private UInt64 ulStatus;
         private bool bUsed;
         private bool bError;
