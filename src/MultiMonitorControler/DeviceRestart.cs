@@ -543,9 +543,9 @@ namespace MultiMonitorControler
                 Trace.WriteLine("TRACE: DeviceRestart::StateCheckDisable()" + msg);
 
                 // The chkDevice result is overwritten here. Disabled is taken to mean CR is 0 and
-                // bit 10 of ST is set. Shift binds tighter than &, so the mask is 0x400.
+                // DN_HAS_PROBLEM is set in ST.
                 stateCode = false;
-                if ((0 == chk.getSaveCr()) && (0 != (1 << 10 & chk.getSaveSt())))
+                if ((0 == chk.getSaveCr()) && (0 != (DeviceNodeStatus.DN_HAS_PROBLEM & chk.getSaveSt())))
                 {
                     stateCode = true;
                 }

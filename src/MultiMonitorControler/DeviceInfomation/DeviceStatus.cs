@@ -44,7 +44,7 @@ namespace MultiMonitorControler.DeviceInfomation
                     retc = false;
                 }
             }
-            else if ((pr & 0x16) != 0 && (st & 0x400) != 0)
+            else if ((pr & 0x16) != 0 && (st & DeviceNodeStatus.DN_HAS_PROBLEM) != 0)
             {
                 retc = false;
             }
@@ -55,7 +55,7 @@ namespace MultiMonitorControler.DeviceInfomation
             else
             {
                 Boolean tmp = false;
-                if ((st & 0x400) != 0)
+                if ((st & DeviceNodeStatus.DN_HAS_PROBLEM) != 0)
                 {
                     tmp = true;
                 }
