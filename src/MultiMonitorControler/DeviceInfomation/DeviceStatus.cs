@@ -54,14 +54,14 @@ namespace MultiMonitorControler.DeviceInfomation
             }
             else
             {
-                Boolean tmp = false;
+                Boolean hasProblem = false;
                 if ((st & DeviceNodeStatus.DN_HAS_PROBLEM) != 0)
                 {
-                    tmp = true;
+                    hasProblem = true;
                 }
                 if ((st & 0x8000) != 0)
                 {
-                    tmp = true;
+                    hasProblem = true;
                 }
 
                 // With no result or problem code, only status bit 0x8 counts as started; bits
@@ -70,7 +70,7 @@ namespace MultiMonitorControler.DeviceInfomation
                 {
                     retc = true;
                 }
-                else if( tmp )
+                else if( hasProblem )
                 {
                     retc = false;
                 }
