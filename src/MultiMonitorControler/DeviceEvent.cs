@@ -77,10 +77,10 @@ namespace MultiMonitorControler
             devBroadcastDeviceInterfaceBuffer = Marshal.AllocHGlobal(size);
             Marshal.StructureToPtr(devBroadcastDeviceInterface, devBroadcastDeviceInterfaceBuffer, true);
 
-            // Flags 0 is DEVICE_NOTIFY_WINDOW_HANDLE, so notifications arrive as WM_DEVICECHANGE
+            // With DEVICE_NOTIFY_WINDOW_HANDLE, notifications arrive as WM_DEVICECHANGE
             // in the form's WndProc. Reading form.Handle creates the window handle if it does not
             // exist yet. The returned notification handle is not kept.
-            RegisterDeviceNotification(form.Handle, devBroadcastDeviceInterfaceBuffer, 0);
+            RegisterDeviceNotification(form.Handle, devBroadcastDeviceInterfaceBuffer, DEVICE_NOTIFY_WINDOW_HANDLE);
             Marshal.FreeHGlobal(devBroadcastDeviceInterfaceBuffer);
         }
 
