@@ -99,7 +99,7 @@ namespace MultiMonitorControler
                 return "";
             }
             // dbcc_name を取得できるサイズに変更する
-            int stringSize = System.Convert.ToInt32((DevBroadcastHeader.dbch_size - 32) / 2);
+            int stringSize = (DevBroadcastHeader.dbch_size - 32) / 2;
             // The name length comes from the header size. A dbch_size of 40 gives (40 - 32) / 2 =
             // 4 characters.
             // デバイス名を取得する
