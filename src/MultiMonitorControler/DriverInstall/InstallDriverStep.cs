@@ -1,6 +1,7 @@
 using System;
 using MultiMonitorControler.ProcessControler;
 using MultiMonitorControler.Unmanaged;
+using MultiMonitorControler.DeviceContoroler;
 
 namespace MultiMonitorControler.DriverInstall
 {
@@ -164,7 +165,7 @@ namespace MultiMonitorControler.DriverInstall
                 UnmanagedControler.exDevMgrWin32LastErrClear();
                 // Only this one code counts as a user cancel. InstallEnd checks cancel before
                 // win32Err, so this code never shows up as an error.
-                if (unchecked((int)0xE000023F) == iWin32Err) {
+                if ((int)SetupDiApiECode.NoAuthenticodeCatalog == iWin32Err) {
                     bCancel = true;
                     System.Diagnostics.Trace.WriteLine("TRACE: InstallDriverStep::errorOn() CANCEL ON");
                 }
