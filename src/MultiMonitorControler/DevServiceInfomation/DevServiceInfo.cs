@@ -110,14 +110,12 @@ namespace MultiMonitorControler.DevServiceInfomation
                     DriverRegAccessParts regParts = new DriverRegAccessParts(key);
                     if (regParts.CheckKey())
                     {
-                        int[] entry2;
                         // Both MonitorEntry and TouchEntry count as valid part types here, unlike
                         // the form, which accepts MonitorEntry only.
                         int[] entry = new int[] {(int)DriverRegAccessParts.Key_TypeEnum.MonitorEntry,
                                                  (int)DriverRegAccessParts.Key_TypeEnum.TouchEntry
                         };
-                        entry2 = entry;
-                        partsType = regParts.FindPartsType(entry2);
+                        partsType = regParts.FindPartsType(entry);
                     }
                 }
                 return partsType;
