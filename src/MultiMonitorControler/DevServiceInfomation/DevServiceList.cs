@@ -28,23 +28,23 @@ namespace MultiMonitorControler.DevServiceInfomation
 				ra.key = dra.Path;
 
 				// -1 marks a failed count; the list then stays empty instead of being null.
-				int val = -1;
+				int subKeyNum = -1;
 				try
 				{
 					UnmanagedControler.exGetRegSubKeyNum(ref ra);
-					val = ra.value;
+					subKeyNum = ra.value;
 				}
 				catch
 				{
 					Trace.WriteLine(
 						"CATCH: DevServiceList::exGetRegSubKeyNum() call");
-					val = -1;
+					subKeyNum = -1;
 				}
 
 				dsArr = new ArrayList();
-				if (0 < val)
+				if (0 < subKeyNum)
 				{
-					for (int i = 0; i < val; i++)
+					for (int i = 0; i < subKeyNum; i++)
 					{
 						// ra.value carries the subkey index into the enumerate call; on success
 						// ra.str holds the subkey name.
