@@ -479,10 +479,10 @@ namespace MultiMonitorControler.DeviceInfomation
         private void makeDeviceListStr(StringBuilder str, int index)
         {
             str.Length = 0;
-            string inst1 = this.dlaMain.getListStr1(index);
-            string inst2 = "  [" + this.dlaMain.getInstId(index) + "]  ";
+            string nameStr = this.dlaMain.getListStr1(index);
+            string instStr = "  [" + this.dlaMain.getInstId(index) + "]  ";
 
-            string stInst3 = "";
+            string monitorStr = "";
             // The monitor part is only added for device types with a bit set in DRIVERS_TYPE_MASK.
             if (0 !=
                 (this.dlaMain.getDevType(index) & DeviceInfoTypes.DRIVERS_TYPE_MASK))
@@ -526,14 +526,14 @@ namespace MultiMonitorControler.DeviceInfomation
                         dispStr.Append(Properties.Resources.IDNotSet);
                     }
                     dispStr.Append(")    ");
-                    stInst3 = dispStr.ToString();
+                    monitorStr = dispStr.ToString();
                 }
                 else
                 {
-                    stInst3 = " (" + Properties.Resources.NotSet + ")   ";
+                    monitorStr = " (" + Properties.Resources.NotSet + ")   ";
                 }
             }
-            string stInst4 = "";
+            string statusStr = "";
             // The status part is only filled for devices flagged as not used.
             if (this.dlaMain.getNotUsed(index))
             {
@@ -543,7 +543,7 @@ namespace MultiMonitorControler.DeviceInfomation
                            DeviceInfoTypes.CONNECT_COM))
                 {
                     System.Diagnostics.Trace.WriteLine("TRACE: makeDeviceListStr::makeDeviceListStr() NotUsed Install NG COM");
-                    stInst4 = Properties.Resources.InstallIsFailing;
+                    statusStr = Properties.Resources.InstallIsFailing;
                 }
                 else
                 {
@@ -556,7 +556,7 @@ namespace MultiMonitorControler.DeviceInfomation
                     if (true == ret)
                     {
                         System.Diagnostics.Trace.WriteLine("TRACE: makeDeviceListStr::makeDeviceListStr() NotUsed ReCheck OK USB Pr=" + chkSts.getSaveProb().ToString("X8") + " St=" + chkSts.getSaveSt().ToString("X8"));
-                        stInst4 = "";
+                        statusStr = "";
                     }
                     else if (0 == (chkSts.getSaveCr()))
                     {
@@ -564,29 +564,29 @@ namespace MultiMonitorControler.DeviceInfomation
                                           DeviceNodeStatus.DN_HAS_PROBLEM))
                         {
                             System.Diagnostics.Trace.WriteLine("TRACE: makeDeviceListStr::makeDeviceListStr() NotUsed NotStart USB Pr=" + chkSts.getSaveProb().ToString("X8") + " St=" + chkSts.getSaveSt().ToString("X8"));
-                            stInst4 = Properties.Resources.Invalidated;
+                            statusStr = Properties.Resources.Invalidated;
                         }
                         else
                         {
                             System.Diagnostics.Trace.WriteLine("TRACE: makeDeviceListStr::makeDeviceListStr() NotUsed Install NG USB Pr=" + chkSts.getSaveProb().ToString("X8") + " St=" + chkSts.getSaveSt().ToString("X8"));
-                            stInst4 = Properties.Resources.InstallIsFailing;
+                            statusStr = Properties.Resources.InstallIsFailing;
                         }
                         // In the failure cases the monitor part is dropped so only the status text
                         // is shown.
-                        stInst3 = "";
+                        monitorStr = "";
                     }
                     else
                     {
                         System.Diagnostics.Trace.WriteLine("TRACE: makeDeviceListStr::makeDeviceListStr() NotUsed Status NG USB");
-                        stInst4 = Properties.Resources.StatusCannotBeConfirmed;
-                        stInst3 = "";
+                        statusStr = Properties.Resources.StatusCannotBeConfirmed;
+                        monitorStr = "";
                     }
                 }
             }
-            str.Append(inst1);
-            str.Append(inst2);
-            str.Append(stInst3);
-            str.Append(stInst4);
+            str.Append(nameStr);
+            str.Append(instStr);
+            str.Append(monitorStr);
+            str.Append(statusStr);
         }
 
         /// <summary>
@@ -596,11 +596,11 @@ namespace MultiMonitorControler.DeviceInfomation
         private void makeStatusListStr(StringBuilder str, int index)
         {
             str.Length = 0;
-            string inst1 = this.dlaMain.getListStr2(index);
+            string nameStr = this.dlaMain.getListStr2(index);
 
-            string stInst2 = "";
-            string stInst3 = "";
-            string stInst4 = "";
+            string monitorStr = "";
+            string healthStr = "";
+            string commStr = "";
 
             int tmiaIndex =
                 this.miaMain.getTpInstToIndex(this.dlaMain.getInstId(index));
@@ -632,7 +632,7 @@ namespace MultiMonitorControler.DeviceInfomation
                 {
                     dispStr.Append(Properties.Resources.IDNotSet);
                 }
-                stInst2 = dispStr.ToString();
+                monitorStr = dispStr.ToString();
 
                 var sts = new DeviceStatusCheck(this.dlaMain.getInstId(index));
                 bool chk = sts.chkChildDevice();
@@ -640,11 +640,11 @@ namespace MultiMonitorControler.DeviceInfomation
                 // shows a single abnormal label.
                 if (true == chk)
                 {
-                    stInst3 = " : " + Properties.Resources.DeviceNormal;
+                    healthStr = " : " + Properties.Resources.DeviceNormal;
                 }
                 else
                 {
-                    stInst3 = " : " + Properties.Resources.DeviceAbnormal;
+                    healthStr = " : " + Properties.Resources.DeviceAbnormal;
                     for (int i = 0; i < sts.getSaveChildNum; i++)
                     {
                         System.Diagnostics.Trace.WriteLine("TRACE: DeviceListCtl::makeStatusListStr: [" + i.ToString() +
@@ -658,18 +658,18 @@ namespace MultiMonitorControler.DeviceInfomation
                 }
                 // The communication-enabled text is added whenever a monitor entry exists,
                 // whatever the health result.
-                stInst4 = " : " + Properties.Resources.CommunicationEnabled;
+                commStr = " : " + Properties.Resources.CommunicationEnabled;
             }
             else
             {
-                stInst2 = Properties.Resources.NotSet;
+                monitorStr = Properties.Resources.NotSet;
             }
 
-            str.Append(inst1);
+            str.Append(nameStr);
             str.Append(" (");
-            str.Append(stInst2);
-            str.Append(stInst3);
-            str.Append(stInst4);
+            str.Append(monitorStr);
+            str.Append(healthStr);
+            str.Append(commStr);
             str.Append(") ");
         }
 
