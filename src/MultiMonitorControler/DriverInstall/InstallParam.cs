@@ -66,7 +66,7 @@ namespace MultiMonitorControler.DriverInstall
         public int NewMoniID { get; set; }
 
         /// <summary>
-        /// Starts empty; not set by the form code shown.
+        /// Starts empty; InstallMain sets it to the instance whose children it waits for.
         /// </summary>
         public String waitInst
         {
