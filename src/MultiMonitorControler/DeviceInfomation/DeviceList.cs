@@ -13,7 +13,8 @@ namespace MultiMonitorControler.DeviceInfomation
     /// = that connect bit); DRIVERS_TO_DEVICE_LIST or DRIVERS_TO_STATUS_LIST adds the nodes that
     /// have a driver service entry in dsa (device type = those bits of target);
     /// DRIVERS_TO_DEVICE_LIST or DRIVERS_TO_UNKNOWN_LIST adds the nodes that carry the driver's INF
-    /// without a service entry (device type 0x4000). With dsa null the service entries are read here.
+    /// without a service entry (device type DRIVERS_TO_UNKNOWN_LIST). With dsa null the service
+    /// entries are read here.
     /// </summary>
     class DeviceList
     {
