@@ -262,7 +262,8 @@ namespace MultiMonitorControler.DeviceInfomation
                 }
                 else
                 {
-                    // A listType other than DEVICE_LIST or STATUS_LIST labels every entry "UNKOWN DEVICE".
+                    // A listType other than DEVICE_LIST or STATUS_LIST labels every entry
+                    // "UNKOWN DEVICE".
                     str.Length = 0;
                     str.Append("UNKOWN DEVICE");
                 }
@@ -674,7 +675,8 @@ namespace MultiMonitorControler.DeviceInfomation
         }
 
         /// <summary>
-        /// True for a COM-type device (bit CONNECT_COM) whose instance ID is found by getPortToIndex.
+        /// True for a COM-type device (bit CONNECT_COM) whose instance ID is found by
+        /// getPortToIndex.
         /// </summary>
         private bool checkComInstall(int index)
         {
